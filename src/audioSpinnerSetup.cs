@@ -1,0 +1,29 @@
+using System;
+
+[Serializable]
+public class audioSpinnerSetup : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.AudioClip spinner;
+	public UnityEngine.AudioClip silence;
+
+	public virtual void Awake()
+	{
+		// Without a GameManager, the assigned clip is kept. Otherwise silence replaces spinner
+		// when effects are off.
+		if ((bool)(UnityEngine.Object)GameManager.instance)
+		{
+			if (GameManager.instance.can_sfx())
+			{
+				((UnityEngine.Component)this).audio.clip = spinner;
+			}
+			else
+			{
+				((UnityEngine.Component)this).audio.clip = silence;
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

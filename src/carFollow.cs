@@ -1,0 +1,17 @@
+using System;
+
+[Serializable]
+public class carFollow : UnityEngine.MonoBehaviour
+{
+	/// <summary>
+	/// The object carrying this component is destroyed as soon as it wakes.
+	/// </summary>
+	public virtual void Awake()
+	{
+		UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+	}
+
+	public virtual void Main()
+	{
+	}
+}
