@@ -588,7 +588,7 @@ public class SetupHS : MonoBehaviour
 
 		if ((Application.platform == RuntimePlatform.OSXPlayer) || (Application.platform == RuntimePlatform.OSXEditor))
 		{
-			output = Shell.Cmd("ifconfig", "en0 ether");
+			output = HSQuery.shell("ifconfig", "en0 ether");
 			lines = ((UnityScript.Lang.Array) (System.Array) output.ToString().Split(new char[] {
 					'\n'}));
 			// If several lines contain "ether", the last one wins.
@@ -616,7 +616,7 @@ public class SetupHS : MonoBehaviour
 			wasFullScreen = Screen.fullScreen;
 			height = Screen.height;
 			width = Screen.width;
-			output = Shell.Cmd("ipconfig", "/all");
+			output = HSQuery.shell("ipconfig", "/all");
 			// Spaces, tabs and dots are stripped, so a label like "Physical Address. . . :"
 			// collapses to "PhysicalAddress:". That is 16 characters, which the index then skips.
 			// The next 17 characters hold a six-pair address such as AA-BB-CC-DD-EE-FF.
