@@ -426,7 +426,7 @@ public class gameTimer : MonoBehaviour
 		fadeOk = false;
 
 		if (!CheckHS.DoCheckHS ())
-			GameManager.DEMO = false;
+			GameManager.DEMO = true;
 
 		while (faderText < 1f) {
 			
