@@ -260,7 +260,7 @@ public static class Arena
 		foreach (string sign in new[] { "superspinout", "trickmaster", "collectedError" })
 			Obj(sign).Add<GUITexture>(g => g.texture = Tex(sign));
 
-		Tagged("spawn", null, 3, i => new Vector3(i * 20, 0.65f, -60));
+		Tagged("spawn", null, 3, i => new Vector3(30 + i * 20, 0.65f, -60));
 		Tagged("wp100p", null, 10, i => new Vector3(10 + i * 8, 1, 0));
 		Tagged("wp500p", null, 5, i => new Vector3(10 + i * 15, 1, 30));
 		Tagged("wp5000p", null, 3, i => new Vector3(20 + i * 25, 1, 60));

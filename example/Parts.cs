@@ -16,7 +16,7 @@ public static class Parts
 		return go;
 	}
 
-	public static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0, float z = 0) => Obj(name, parent.transform, x, y, z);
+	public static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0, float z = 0) => Obj(name, parent?.transform, x, y, z);
 
 	public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component
 	{

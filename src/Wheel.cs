@@ -47,11 +47,11 @@ public class Wheel : MonoBehaviour
 		body.AddForceAtPosition(car.transform.up * Mathf.Max(spring, 0f), transform.position);
 
 		float sideways = Vector3.Dot(velocity, transform.right);
-		body.AddForceAtPosition(transform.right * (-sideways * share * (skidding ? skidGrip : grip)), hit.point);
+		body.AddForceAtPosition(transform.right * (-sideways * share * (skidding ? skidGrip : grip)), transform.position);
 		if (driven)
 		{
 			float slip = speed - Vector3.Dot(velocity, transform.forward);
-			body.AddForceAtPosition(transform.forward * (slip * share * traction), hit.point);
+			body.AddForceAtPosition(transform.forward * (slip * share * traction), transform.position);
 			// The ground pulls the motor toward the wheel's real speed.
 			car.AddForceOnMotor(-slip * traction * Time.deltaTime);
 		}

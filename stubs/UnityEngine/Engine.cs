@@ -230,12 +230,12 @@ namespace UnityEngine
 			Output("exception in " + where + ": " + e.GetType().Name + ": " + e.Message + (at != null ? " " + at : string.Empty));
 		}
 
-		/// <summary>Sends a message to every enabled script on every active scene object.</summary>
+		/// <summary>Sends a loop message to every started, enabled script on every active scene object.</summary>
 		static void Broadcast(string name, object arg = null)
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (go.isActive && !go.destroyed)
-					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().Where(m => m.started).ToArray())
 					{
 						if (name == "OnGUI")
 							GUI.BeginCall();

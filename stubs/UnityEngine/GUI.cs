@@ -80,7 +80,7 @@ namespace UnityEngine
 
 		internal static void Line(string kind, string text, GUIStyle style, Rect? rect)
 		{
-			string line = kind + " \"" + text + "\"";
+			string line = kind + " \"" + text.Replace("\n", "\\n") + "\"";
 			if (style != null)
 				line += " " + style.name;
 			if (rect.HasValue)
