@@ -34,7 +34,8 @@ public static class Host
 	}
 
 	/// <summary>One command: frames N, seconds S, hold/release/press KEY, click TEXT, type LABEL = TEXT,
-	/// hover NAME, screen, where NAME, level MODE CAR, quit.</summary>
+	/// hover NAME, screen, where NAME, level MODE CAR, quit. A click or typing takes effect in the frame
+	/// after it, and a second frame shows what it did.</summary>
 	public static void Run(string line)
 	{
 		string[] words = line.Trim().Split(' ', 2);
@@ -50,10 +51,10 @@ public static class Host
 				Frames(1);
 				break;
 			case "click":
-				if (Engine.ScreenText.Split('\n').Any(l => l.StartsWith("Button \"" + arg)))
+				if (Engine.ScreenText.Split('\n').Any(l => l.StartsWith("Button \"") && l.Contains(arg)))
 				{
 					Engine.Click(arg);
-					Frames(1);
+					Frames(2);
 				}
 				else if (!Engine.Mouse(arg, "OnMouseDown"))
 					Engine.Output("nothing to click: " + arg);
@@ -61,7 +62,7 @@ public static class Host
 			case "type":
 				string[] field = arg.Split('=', 2);
 				Engine.Type(field[0].Trim(), field.Length > 1 ? field[1].Trim() : string.Empty);
-				Frames(1);
+				Frames(2);
 				break;
 			case "hover":
 				if (hovered != null)

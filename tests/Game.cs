@@ -45,6 +45,15 @@ public sealed class Game : IDisposable
 		return dir;
 	}
 
+	/// <summary>Points the game at a server stand-in of its own, with this catalogue.</summary>
+	public static void Serve(string catalogue)
+	{
+		string file = Path.GetTempFileName();
+		File.WriteAllText(file, catalogue);
+		int own = ((IPEndPoint)VendorServer.Start(0, file).LocalEndpoint).Port;
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + own);
+	}
+
 	public Game Run(params string[] commands)
 	{
 		foreach (string c in commands)

@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		/// <summary>The text screen that the last frame drew.</summary>
 		public static string ScreenText => GUI.screen;
-		/// <summary>The next frame's button with this text (or starting with it) answers true.</summary>
+		/// <summary>The next frame's first button whose text holds this text answers true.</summary>
 		public static void Click(string buttonText) => GUI.click = buttonText;
 		/// <summary>In the next frame, the text field after the label with this text gets the text.</summary>
 		public static void Type(string label, string text) => GUI.typing = (label, text);

@@ -95,10 +95,10 @@ namespace UnityEngine
 			lines.Add(("Texture " + image?.name + " " + rect).TrimEnd() + (color.a < 1 ? " a=" + Mathf.G(color.a) : string.Empty));
 		}
 
-		/// <summary>True once, for the first button whose text is, or starts with, the host's click.</summary>
+		/// <summary>True once, for the first button whose text holds the host's click.</summary>
 		internal static bool Clicked(string text)
 		{
-			if (click == null || !enabled || !(text == click || text.StartsWith(click)))
+			if (click == null || !enabled || !text.Contains(click))
 				return false;
 			click = null;
 			return true;

@@ -89,11 +89,11 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
+			before.Clear();
+			before.UnionWith(held);
 			foreach (string k in pressOnce)
 				held.Remove(k);
 			pressOnce.Clear();
-			before.Clear();
-			before.UnionWith(held);
 		}
 
 		/// <summary>The first key that went down this frame, for Event.current.</summary>
