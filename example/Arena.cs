@@ -190,10 +190,10 @@ public static class Arena
 	public static void Level()
 	{
 		GameObject level = Obj("Level_Arena");
-		Block("Ground", level, 40, -0.5f, 0, 120, 1, 200);
-		Block("Wall_North", level, 40, 2, 100.5f, 120, 5, 1);
-		Block("Wall_South", level, 40, 2, -100.5f, 120, 5, 1);
-		Block("Wall_East", level, 100.5f, 2, 0, 1, 5, 200);
+		Block("Ground", level, 40, -10, 0, 120, 20, 200);
+		Block("Wall_North", level, 40, 2, 105, 120, 5, 10);
+		Block("Wall_South", level, 40, 2, -105, 120, 5, 10);
+		Block("Wall_East", level, 105, 2, 0, 10, 5, 200);
 		Block("Tower", level, 95, 2, 0, 6, 4, 6);
 
 		GameObject camera = Obj("Main Camera", null, 0, 5, -70, "MainCamera").With<Camera>();
@@ -286,7 +286,7 @@ public static class Arena
 	/// <summary>The ball return, the puncher with its animation, the paddle trigger and the turning platforms.</summary>
 	static void PinballCorner(GameObject level)
 	{
-		Block("Pinball_Table", level, -30, -7.5f, 50, 20, 1, 40);
+		Block("Pinball_Table", level, -30, -12, 50, 20, 10, 40);
 		Obj("Pinball", null, -26.3f, -6.5f, 40).With<SphereCollider>().With<Rigidbody>();
 		Obj("Ballreturn", null, -36, -6.5f, 35).Box(2, 2, 2, true).With<BallReturn>();
 		AnimationClip punch = new AnimationClip { name = "punch", length = 0.6f };

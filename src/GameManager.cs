@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
 	public AudioClip[] menuSounds;
 	/// <summary>The timed mode's clock and the air-speed mode's bank at the start of a round.</summary>
 	public float timedSeconds = 120f;
-	public int speedBank = 100000;
+	public int speedBank = 25000;
 
 	// Best lists: higher scores for free play (0) and timed (5), lower times for modes 1 to 4.
 	public float[] bestFreeplay = new float[5];

@@ -31,6 +31,8 @@ public sealed class Game : IDisposable
 		foreach (var (key, value) in saved)
 			if (value is string text)
 				PlayerPrefs.SetString(key, text);
+			else if (value is float f)
+				PlayerPrefs.SetFloat(key, f);
 			else
 				PlayerPrefs.SetInt(key, (int)value);
 		Engine.Output = Output.Add;
@@ -62,6 +64,16 @@ public sealed class Game : IDisposable
 	}
 
 	public string Screen => Engine.ScreenText;
+	public static GameObject Car => GameObject.Find("Car");
+
+	/// <summary>Sets the car down where the named object stands (or at a point), as if it had driven there.</summary>
+	public Game Put(string objectName, params string[] then) => Put(GameObject.Find(objectName).transform.position, then);
+
+	public Game Put(Vector3 position, params string[] then)
+	{
+		Car.transform.position = position;
+		return Run(then);
+	}
 	public bool Printed(string text) => Output.Any(l => l.Contains(text));
 
 	/// <summary>Starts a round through the start's stand-in for the title menu and waits out the countdown.</summary>
