@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One on each wheel of a car. Each physics step it looks for ground under the wheel along the car's
 /// down; on the ground it carries its share of the car on a spring, holds against sliding sideways and,
-/// when driven, pushes the car along its own forward toward the motor's speed.
+/// when driven, pushes the car along its own forward toward the motor's speed (raised by nitro).
 /// </summary>
 [System.Serializable]
 public class Wheel : MonoBehaviour
@@ -29,6 +29,9 @@ public class Wheel : MonoBehaviour
 
 	public void FixedUpdate()
 	{
+		// While paused the car sleeps, as Car keeps it.
+		if (GameManager.pausing)
+			return;
 		Rigidbody body = car.rigidbody;
 		RaycastHit hit;
 		bool wasOff = wheeloff;
@@ -50,7 +53,8 @@ public class Wheel : MonoBehaviour
 		body.AddForceAtPosition(transform.right * (-sideways * share * (skidding ? skidGrip : grip)), transform.position);
 		if (driven)
 		{
-			float slip = speed - Vector3.Dot(velocity, transform.forward);
+			// Nitro (GameManager.nitro, 2.5 while it burns) raises the speed the wheel drives toward.
+			float slip = speed * GameManager.nitro - Vector3.Dot(velocity, transform.forward);
 			body.AddForceAtPosition(transform.forward * (slip * share * traction), transform.position);
 			// The ground pulls the motor toward the wheel's real speed.
 			car.AddForceOnMotor(-slip * traction * Time.deltaTime);
