@@ -46,10 +46,16 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void ObstaclesStayAwayAtTheLowestQualityOrWhenSwitchedOff()
+	public void LowestQualityDropsObstaclesEffectsAndTheHighBonusModels()
 	{
 		using (Game game = Game.Round(0, 0, ("opt_quality", 0)))
+		{
 			Assert.Null(GameObject.Find("_Obsticles"));
+			Transform bonus = GameObject.Find("bonus_100p").transform;
+			Assert.True(bonus.Find("_bonus_Low").gameObject.active && !bonus.Find("_bonus_High").gameObject.active);
+			Assert.Equal("arena_cubemap", bonus.Find("_bonus_Low").renderer.material.GetTexture("_Cube").name);
+			Assert.False(Camera.main.GetComponent<GlowEffect>().enabled);
+		}
 		using (Game game = Game.Round(0, 0, ("opt_obstacles", 0)))
 			Assert.Null(GameObject.Find("_Obsticles"));
 	}
