@@ -73,6 +73,7 @@ public class RoundTests
 		Assert.Contains("Label \"\" well_done", game.Screen);
 		game.Run("seconds 4.5");
 		Assert.Equal("_Title", Application.loadedLevelName);
+		Assert.Contains("Click here to buy the full version.", game.Screen);
 		Assert.Equal(time, GameManager.instance.bestBonus[0]);
 		game.Run("level 2 0", "frames 2");
 		Assert.Contains("Label \"Best Time\"", game.Screen);
