@@ -459,7 +459,6 @@ namespace UnityEngine
 				Remove(go);
 			coroutines.RemoveAll(c => !c.owner || c.owner.owner.destroyed);
 			Application.loadedLevelName = scenes[index].name;
-			Application.loadedLevel = index;
 			Output("scene " + scenes[index].name);
 			Build(scenes[index].build);
 			SendToAll("OnLevelWasLoaded", index);
@@ -543,7 +542,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = string.Empty;
-		public static int loadedLevel { get; internal set; }
 		public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
 
 		/// <summary>At the end of the frame; the name is found without regard to case.</summary>

@@ -107,8 +107,6 @@ namespace UnityEngine
 		public static bool GetKey(string name) => held.Contains(KeyName(name));
 		public static bool GetKeyDown(KeyCode key) => Down(KeyName(key));
 		public static bool GetKeyDown(string name) => Down(KeyName(name));
-		public static bool GetKeyUp(KeyCode key) => Up(KeyName(key));
-		public static bool GetKeyUp(string name) => Up(KeyName(name));
 
 		static (string[] positive, string[] negative) Button(string name) =>
 			buttons.TryGetValue(name, out var b) ? b : throw new ArgumentException("Input Button " + name + " is not setup.");

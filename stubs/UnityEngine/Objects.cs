@@ -166,9 +166,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 local;
 		Quaternion localRot = Quaternion.identity;
@@ -191,9 +189,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => parentTransform ? parentTransform.root : this;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		internal IEnumerable<Transform> Descendants() =>
 			new[] { this }.Concat(children.ToList().SelectMany(c => c.Descendants()));
@@ -221,7 +216,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
 		public Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		/// <summary>Turns about the object's own axes.</summary>
 		public void Rotate(Vector3 eulers) => localRotation = localRot * Quaternion.Euler(eulers);
