@@ -9,7 +9,7 @@ public static class Menus
 	{
 		GameObject movie = Obj("IntroMovie");
 		PlayIntroMovie play = movie.Add<PlayIntroMovie>(p => { p.levelToLoad = "_Setup"; p.levelLoadDelay = 1f; });
-		movie.guiTexture.texture = new MovieTexture { name = "intro_movie", duration = 5f };
+		movie.guiTexture.texture = new MovieTexture { name = "intro_movie", duration = 4f };
 		movie.audio.clip = Clip("intro_sound", 2f);
 	}
 

@@ -16,7 +16,7 @@ public class MenuTests
 	[Fact]
 	public void TheMovieEndsOnItsOwnAfterItsDelay()
 	{
-		using Game game = new Game().Run("seconds 5.9");
+		using Game game = new Game().Run("seconds 4.9");
 		Assert.False(game.Printed("scene _Setup"));
 		game.Run("seconds 0.2");
 		Assert.True(game.Printed("scene _Setup"));
