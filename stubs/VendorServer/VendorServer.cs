@@ -63,9 +63,7 @@ public static class VendorServer
 				if (h.Length < 2)
 					continue;
 				if (h[0].Trim().Equals("Content-Length", StringComparison.OrdinalIgnoreCase))
-					length = Math.Min(int.Parse(h[1].Trim()), 1 << 20);
-				else if (h[0].Trim().Equals("Expect", StringComparison.OrdinalIgnoreCase))
-					Write(stream, "HTTP/1.1 100 Continue\r\n\r\n");
+					length = int.Parse(h[1].Trim());
 			}
 			char[] body = new char[length];
 			length = reader.ReadBlock(body, 0, length);
