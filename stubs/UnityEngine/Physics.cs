@@ -95,6 +95,7 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		Vector3 acceleration, velocityChange, torque, torqueImpulse, angularChange;
 		bool sleeping;
+		Collider shape;
 
 		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
@@ -138,7 +139,8 @@ namespace UnityEngine
 		/// <summary>The inverse inertia applied to a world vector, from the body's first box or sphere.</summary>
 		internal Vector3 InverseInertia(Vector3 v)
 		{
-			Collider shape = gameObject.GetComponentsInChildren(typeof(Collider)).Cast<Collider>().FirstOrDefault(c => !c.isTrigger);
+			if (!shape)
+				shape = gameObject.GetComponentsInChildren(typeof(Collider)).Cast<Collider>().FirstOrDefault(c => !c.isTrigger);
 			Vector3 s = shape ? shape.HalfSize * 2 : Vector3.one;
 			Vector3 inertia = new Vector3(s.y * s.y + s.z * s.z, s.x * s.x + s.z * s.z, s.x * s.x + s.y * s.y) * (mass / 12f);
 			Quaternion r = transform.rotation;
