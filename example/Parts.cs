@@ -8,9 +8,9 @@ public static class Parts
 	static readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
 	public static readonly GUISkin Skin = new GUISkin { name = "game_skin" };
 
-	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, string tag = "Untagged", int layer = 0)
+	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, string tag = "Untagged")
 	{
-		GameObject go = new GameObject(name) { tag = tag, layer = layer };
+		GameObject go = new GameObject(name) { tag = tag };
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;

@@ -79,7 +79,7 @@ public class DrivingTests
 		Assert.True(Vector3.Dot(Game.Car.transform.up, Vector3.up) > 0.99f);
 		Assert.Single(Engine.Played, "reset");
 		game.Run("release r", "hold up", "seconds 2", "release up", "hold left ctrl", "press r");
-		Assert.True(Vector3.Distance(at, Game.Car.transform.position) > 5);
+		Assert.True((at - Game.Car.transform.position).magnitude > 5);
 		game.Run("seconds 26", "press r");
 		Assert.Contains(GameObject.FindGameObjectsWithTag("spawn"), s => s.transform.position == Game.Car.transform.position);
 	}

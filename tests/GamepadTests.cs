@@ -35,6 +35,6 @@ public class GamepadTests
 		game.Run("press joystick button 6", "frames 1").Put(new Vector3(30, 60, -15), "hold joystick axis 5+", "seconds 0.5");
 		Assert.True(Game.Car.rigidbody.angularVelocity.magnitude > 1);
 		game.Run("release joystick axis 5+", "press joystick button 5", "frames 1");
-		Assert.Contains("Label \"\" " + (GameManager.genScore > 0 ? "well_done" : "game_cancelled"), game.Screen);
+		Assert.Contains("Label \"\" well_done", game.Screen);
 	}
 }

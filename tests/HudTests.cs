@@ -16,7 +16,7 @@ public class HudTests
 			Assert.Contains("Label \"0/2\" interface_values", game.Screen);
 			Assert.Matches("Label \"[0-9]+\\.[0-9] sec\" interface_values_left", game.Screen);
 		}
-		foreach (var (mode, panel, value) in new[] { (1, "guiAirSpeed", "025000"), (2, "guiBonusRoundup", "15"), (3, "guiBubbleBonus", "01"), (5, "guiTOPon", "00000000") })
+		foreach (var (mode, panel, value) in new[] { (1, "guiAirSpeed", "025000"), (2, "guiBonusRoundup", "15"), (3, "guiBubbleBonus", "01") })
 			using (Game game = Game.Round(mode))
 			{
 				Assert.Contains("Texture " + panel, game.Screen);

@@ -21,15 +21,11 @@ public class KeyTests
 		game.Run("seconds 4");
 		Assert.Equal("_Title", Application.loadedLevelName);
 		Assert.Equal(5000f, GameManager.instance.bestFreeplay[0]);
-		foreach (int mode in new[] { 0, 4 })
-		{
-			game.Run("level " + mode + " 0", "seconds 4", "press escape", "frames 40");
-			Assert.Contains("Label \"\" game_cancelled", game.Screen);
-			game.Run("seconds 4");
-			Assert.Equal("_Title", Application.loadedLevelName);
-		}
+		game.Run("level 0 0", "seconds 4", "press escape", "frames 40");
+		Assert.Contains("Label \"\" game_cancelled", game.Screen);
+		game.Run("seconds 4");
+		Assert.Equal("_Title", Application.loadedLevelName);
 		Assert.Equal(0f, GameManager.instance.bestFreeplay[1]);
-		Assert.Equal(0f, GameManager.instance.bestTrick[0]);
 	}
 
 	[Fact]

@@ -92,7 +92,7 @@ public class PickupTests
 		game.Put("bonus_teleport", "press return", "seconds 1");
 		Vector3 other = GameObject.Find("myTeleport_1").transform.position;
 		game.Put("myTeleport_0", "frames 2");
-		Assert.True(Vector3.Distance(other, Game.Car.transform.position) < 0.5f);
+		Assert.True((other - Game.Car.transform.position).magnitude < 0.5f);
 		Assert.Contains("teleport", Engine.Played);
 	}
 
@@ -141,7 +141,7 @@ public class PickupTests
 		Assert.Equal((7500f, 1), (GameManager.genScore - 2500 * GameManager.hangTime, GameManager.outofarena_num));
 		Assert.Contains("Label \"\" outofarena", game.Screen);
 		game.Run("seconds 2");
-		Assert.Contains(GameObject.FindGameObjectsWithTag("spawn"), s => Vector3.Distance(s.transform.position, Game.Car.transform.position) < 1);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("spawn"), s => (s.transform.position - Game.Car.transform.position).magnitude < 1);
 		Assert.NotNull(GameObject.Find("Particles_Teleport(Clone)"));
 		Assert.DoesNotContain("outofarena", game.Screen);
 	}

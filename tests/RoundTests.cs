@@ -17,7 +17,7 @@ public class RoundTests
 		string[] powerUps = { "bonus_nitro", "bonus_mirror", "bonus_superjump", "bonus_teleport", "bonus_gravity", "bonus_slider" };
 		Assert.Equal(6, powerUps.Select(Where).Distinct().Count());
 		Assert.Null(GameObject.Find("_Powerups"));
-		Assert.Contains(spawns, s => Vector3.Distance(s, Game.Car.transform.position) < 0.1f);
+		Assert.Contains(spawns, s => (s - Game.Car.transform.position).magnitude < 0.1f);
 		Assert.NotNull(GameObject.Find("_Obsticles"));
 		Assert.Contains("Texture countdown_4", game.Screen);
 		Assert.Contains("Label \"Best Score\"", game.Screen);

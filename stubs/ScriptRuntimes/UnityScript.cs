@@ -12,11 +12,7 @@ namespace UnityScript.Lang
 	{
 		public int length => Count;
 
-		public object this[int index]
-		{
-			get => InnerList[index];
-			set => InnerList[index] = value;
-		}
+		public object this[int index] => InnerList[index];
 
 		public void Add(object value) => InnerList.Add(value);
 
@@ -46,7 +42,6 @@ namespace UnityScript.Lang
 	{
 		public static int parseInt(int value) => value;
 		public static int parseInt(float value) => (int)value;
-		public static int parseInt(double value) => (int)value;
 
 		/// <summary>As in JavaScript: the leading integer of the text ("12abc" gives 12); none gives 0.</summary>
 		public static int parseInt(string value)

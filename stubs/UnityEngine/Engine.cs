@@ -88,6 +88,7 @@ namespace UnityEngine
 			GUI.Reset();
 			Resources.assets.Clear();
 			Physics.Reset();
+			Random.Reset();
 			AudioListener.volume = 1;
 			Application.loadedLevelName = string.Empty;
 		}

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption { }
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+	public enum EventType { KeyDown = 4, Repaint = 7 }
 
 	public class Event
 	{
@@ -70,8 +70,6 @@ namespace UnityEngine
 			{
 				if (go.guiTexture && go.guiTexture.enabled)
 					lines.Add("GUITexture " + go.name + " " + go.guiTexture.texture?.name);
-				if (go.guiText && go.guiText.enabled)
-					lines.Add("GUIText " + go.name + " \"" + go.guiText.text + "\"");
 			}
 			screen = string.Join("\n", lines);
 			click = null;
@@ -189,8 +187,5 @@ namespace UnityEngine
 		public Texture texture;
 	}
 
-	public class GUIText : GUIElement
-	{
-		public string text = string.Empty;
-	}
+	public class GUIText : GUIElement { }
 }

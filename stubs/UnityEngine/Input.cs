@@ -10,15 +10,9 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl,
-		Mouse0 = 323, Mouse1, Mouse2,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
-		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		None = 0, Return = 13, Escape = 27, F = 102,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		RightShift = 303, LeftShift, RightControl, LeftControl
 	}
 
 	public static class Input
@@ -53,14 +47,6 @@ namespace UnityEngine
 			string n = code.ToString();
 			if (n.EndsWith("Arrow"))
 				return n.Substring(0, n.Length - 5).ToLowerInvariant();
-			if (n.StartsWith("Alpha"))
-				return n.Substring(5);
-			if (n.StartsWith("Mouse"))
-				return "mouse " + n.Substring(5);
-			if (n.StartsWith("JoystickButton"))
-				return "joystick button " + n.Substring(14);
-			if (code == KeyCode.KeypadEnter)
-				return "enter";
 			return n.Replace("Shift", " shift").Replace("Control", " ctrl").ToLowerInvariant().Trim();
 		}
 

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero => new Vector2(0, 0);
 		public override string ToString() => "(" + Mathf.F1(x) + ", " + Mathf.F1(y) + ")";
 	}
 
@@ -50,7 +49,6 @@ namespace UnityEngine
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 		public override string ToString() => "(" + Mathf.F1(x) + ", " + Mathf.F1(y) + ", " + Mathf.F1(z) + ")";
 	}
@@ -166,7 +164,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color red => new Color(1, 0, 0, 1);
 		public override string ToString() => "RGBA(" + Mathf.F1(r) + ", " + Mathf.F1(g) + ", " + Mathf.F1(b) + ", " + Mathf.F1(a) + ")";
@@ -193,11 +190,9 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
@@ -216,8 +211,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random(1);
-		public static int seed { set { generator = new System.Random(value); } }
+		static System.Random generator;
+		/// <summary>Each new engine starts the same sequence, so that runs repeat.</summary>
+		internal static void Reset() => generator = new System.Random(1);
 		public static float value => (float)generator.NextDouble();
 		/// <summary>The int form never returns max, as in Unity; an empty range gives min.</summary>
 		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public float duration;
 		float end = -1;
 		public void Play() => end = Time.realtimeSinceStartup + duration;
-		public void Stop() => end = -1;
 		public bool isPlaying => Time.realtimeSinceStartup < end;
 	}
 
@@ -44,27 +43,18 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color value) => properties[propertyName] = value;
 		public Color GetColor(string propertyName) => properties.TryGetValue(propertyName, out object c) ? (Color)c : Color.white;
 		public bool SetPass(int pass) => true;
-
-		internal Material Copy()
-		{
-			Material m = new Material { name = name, shader = shader };
-			foreach (var p in properties)
-				m.properties[p.Key] = p.Value;
-			return m;
-		}
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true, castShadows, receiveShadows;
-		public Material sharedMaterial;
+		public bool castShadows, receiveShadows;
 		Material own;
 
-		/// <summary>This renderer's own copy of its shared material, made on first use, as in Unity.</summary>
+		/// <summary>This renderer's own material, made on first use.</summary>
 		public Material material
 		{
-			get => own ??= sharedMaterial?.Copy() ?? new Material();
-			set => own = sharedMaterial = value;
+			get => own ??= new Material();
+			set => own = value;
 		}
 
 		public Material[] materials => new[] { material };
@@ -77,8 +67,8 @@ namespace UnityEngine
 		public float time;
 	}
 
-	public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+	public enum LightRenderMode { Auto = 0, ForcePixel = 1 }
+	public enum LightShadows { None = 0, Soft = 2 }
 
 	public class Light : Behaviour
 	{
@@ -188,7 +178,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		float time = -1;
 
-		public bool isPlaying => time >= 0;
 		public bool Play()
 		{
 			time = 0;
@@ -322,7 +311,7 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
 			HttpClientHandler handler = new HttpClientHandler { UseProxy = proxy != null, Proxy = proxy != null ? new WebProxy(proxy) : null };
 			try
 			{

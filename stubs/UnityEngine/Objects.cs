@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideAndDontSave = 13 }
+	public enum HideFlags { HideAndDontSave = 13 }
 
 	public class Object
 	{
@@ -24,7 +24,6 @@ namespace UnityEngine
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj) { if (obj) Engine.destroyLater.Add(obj); }
@@ -90,7 +89,6 @@ namespace UnityEngine
 		public Light light => GetComponent<Light>();
 		public Camera camera => GetComponent<Camera>();
 		public GUITexture guiTexture => GetComponent<GUITexture>();
-		public GUIText guiText => GetComponent<GUIText>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 		public Animation animation => GetComponent<Animation>();
 
@@ -107,16 +105,13 @@ namespace UnityEngine
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
-		public string tag => owner.tag;
 
 		public Rigidbody rigidbody => owner.rigidbody;
 		public Collider collider => owner.collider;
 		public Renderer renderer => owner.renderer;
 		public AudioSource audio => owner.audio;
 		public Light light => owner.light;
-		public Camera camera => owner.camera;
 		public GUITexture guiTexture => owner.guiTexture;
-		public GUIText guiText => owner.guiText;
 		public ParticleEmitter particleEmitter => owner.particleEmitter;
 		public Animation animation => owner.animation;
 
@@ -124,8 +119,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component => owner.GetComponent<T>();
 		public Component GetComponent(string type) => owner.GetComponent(type);
 		public Component[] GetComponentsInChildren(Type type) => owner.GetComponentsInChildren(type);
-		public bool CompareTag(string t) => owner.CompareTag(t);
-		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component

@@ -7,30 +7,24 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 		public Transform transform => collider.transform;
-		public GameObject gameObject => collider.gameObject;
 	}
 
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 
 		public Rigidbody attachedRigidbody
 		{
@@ -69,7 +63,7 @@ namespace UnityEngine
 			return (min, max);
 		}
 
-		internal bool Live => enabled && gameObject.isActive && !destroyed && !gameObject.asset;
+		internal bool Live => gameObject.isActive && !destroyed && !gameObject.asset;
 	}
 
 	public class BoxCollider : Collider
@@ -82,18 +76,15 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
-		internal override Vector3 LocalCenter => center;
 		internal override Vector3 HalfSize => Vector3.one * radius;
 	}
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic;
+		public float mass = 1, angularDrag = 0.05f;
 		public Vector3 velocity, angularVelocity, centerOfMass;
-		Vector3 acceleration, velocityChange, torque, torqueImpulse, angularChange;
+		Vector3 acceleration, velocityChange, torque, angularChange;
 		bool sleeping;
 		Collider shape;
 
@@ -103,18 +94,14 @@ namespace UnityEngine
 		{
 			sleeping = false;
 			if (mode == ForceMode.Force) acceleration += force / mass;
-			else if (mode == ForceMode.Acceleration) acceleration += force;
-			else if (mode == ForceMode.Impulse) velocityChange += force / mass;
-			else velocityChange += force;
+			else velocityChange += force / mass;
 		}
 
 		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
 		{
 			sleeping = false;
 			if (mode == ForceMode.Force) torque += t;
-			else if (mode == ForceMode.Impulse) torqueImpulse += t;
-			else if (mode == ForceMode.VelocityChange) angularChange += t;
-			else angularChange += t * Time.fixedDeltaTime;
+			else angularChange += t;
 		}
 
 		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * t, mode);
@@ -150,15 +137,14 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic || sleeping)
+			if (sleeping)
 			{
-				acceleration = velocityChange = torque = torqueImpulse = angularChange = Vector3.zero;
+				acceleration = velocityChange = torque = angularChange = Vector3.zero;
 				return;
 			}
-			velocity += (acceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt + velocityChange;
-			angularVelocity += InverseInertia(torque * dt + torqueImpulse) + angularChange;
-			acceleration = velocityChange = torque = torqueImpulse = angularChange = Vector3.zero;
-			velocity *= 1f / (1f + drag * dt);
+			velocity += (acceleration + Physics.gravity) * dt + velocityChange;
+			angularVelocity += InverseInertia(torque * dt) + angularChange;
+			acceleration = velocityChange = torque = angularChange = Vector3.zero;
 			angularVelocity *= 1f / (1f + angularDrag * dt);
 			if (angularVelocity.magnitude > 7f)
 				angularVelocity = angularVelocity.normalized * 7f;
@@ -227,7 +213,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
-		static HashSet<(Rigidbody, Collider)> contacts = new HashSet<(Rigidbody, Collider)>();
+		static List<(Rigidbody, Collider)> contacts = new List<(Rigidbody, Collider)>();
 		static List<Collider> colliders = new List<Collider>();
 
 		internal static void Reset()
@@ -280,7 +266,7 @@ namespace UnityEngine
 			float dt = Time.fixedDeltaTime;
 			colliders = live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
 			List<Rigidbody> bodies = live.Where(g => g.isActive).Select(g => g.rigidbody).Where(b => b).ToList();
-			HashSet<(Rigidbody, Collider)> touching = new HashSet<(Rigidbody, Collider)>();
+			List<(Rigidbody, Collider)> touching = new List<(Rigidbody, Collider)>();
 			HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
 			foreach (Rigidbody body in bodies)
 			{
@@ -304,18 +290,22 @@ namespace UnityEngine
 						{
 							if (Overlap(mine.Bounds(), box))
 								body.Resolve(mine, other, box);
-							if (touching.Add((body, other)) && !contacts.Contains((body, other)))
+							if (!touching.Contains((body, other)))
 							{
-								Send(mine, "OnCollisionEnter", new Collision { collider = other, relativeVelocity = body.velocity });
-								Send(other, "OnCollisionEnter", new Collision { collider = mine, rigidbody = body, relativeVelocity = -body.velocity });
+								touching.Add((body, other));
+								if (!contacts.Contains((body, other)))
+								{
+									Send(mine, "OnCollisionEnter", new Collision { collider = other });
+									Send(other, "OnCollisionEnter", new Collision { collider = mine });
+								}
 							}
 						}
 					}
 			}
 			foreach (var (body, other) in contacts.Where(c => !touching.Contains(c) && c.Item1 && c.Item2))
 			{
-				Engine.SendMessage(body.gameObject, "OnCollisionExit", new Collision { collider = other, relativeVelocity = body.velocity });
-				Engine.SendMessage(other.gameObject, "OnCollisionExit", new Collision { collider = body.collider, rigidbody = body });
+				Engine.SendMessage(body.gameObject, "OnCollisionExit", new Collision { collider = other });
+				Engine.SendMessage(other.gameObject, "OnCollisionExit", new Collision { collider = body.collider });
 			}
 			contacts = touching;
 			triggers = overlapping;
@@ -340,10 +330,10 @@ namespace UnityEngine
 				if (!c.Live || c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				var box = c.Bounds();
-				if (Inside(origin, box) || !Enter(origin, d, box, out float t, out Vector3 normal) || t > nearest)
+				if (Inside(origin, box) || !Enter(origin, d, box, out float t) || t > nearest)
 					continue;
 				nearest = t;
-				hitInfo = new RaycastHit { point = origin + d * t, normal = normal, distance = t, collider = c };
+				hitInfo = new RaycastHit { point = origin + d * t, distance = t, collider = c };
 			}
 			return hitInfo.collider;
 		}
@@ -358,18 +348,17 @@ namespace UnityEngine
 					continue;
 				var (min, max) = c.Bounds();
 				var grown = (min - Vector3.one * radius, max + Vector3.one * radius);
-				if (Inside(start, grown) || Enter(start, d.normalized, grown, out float t, out _) && t <= d.magnitude)
+				if (Inside(start, grown) || Enter(start, d.normalized, grown, out float t) && t <= d.magnitude)
 					return true;
 			}
 			return false;
 		}
 
 		/// <summary>Where a ray from outside enters a box (the slab method).</summary>
-		static bool Enter(Vector3 o, Vector3 d, (Vector3 min, Vector3 max) box, out float enter, out Vector3 normal)
+		static bool Enter(Vector3 o, Vector3 d, (Vector3 min, Vector3 max) box, out float enter)
 		{
 			enter = 0;
 			float exit = float.MaxValue;
-			normal = Vector3.zero;
 			for (int a = 0; a < 3; a++)
 			{
 				if (Math.Abs(d[a]) < 1e-8f)
@@ -381,12 +370,7 @@ namespace UnityEngine
 				float t1 = (box.min[a] - o[a]) / d[a], t2 = (box.max[a] - o[a]) / d[a];
 				if (t1 > t2)
 					(t1, t2) = (t2, t1);
-				if (t1 > enter)
-				{
-					enter = t1;
-					normal = Vector3.zero;
-					normal[a] = d[a] > 0 ? -1 : 1;
-				}
+				enter = Math.Max(enter, t1);
 				exit = Math.Min(exit, t2);
 				if (enter > exit)
 					return false;

@@ -12,8 +12,7 @@ public static class VendorServer
 {
 	public static void Main(string[] args)
 	{
-		string env = Environment.GetEnvironmentVariable("VENDOR_PORT");
-		int port = args.Length > 0 ? int.Parse(args[0]) : !string.IsNullOrEmpty(env) ? int.Parse(env) : 8710;
+		int port = args.Length > 0 ? int.Parse(args[0]) : 8710;
 		string path = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "catalogue.txt");
 		TcpListener listener = Start(port, path);
 		Console.WriteLine("vendor server on http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
