@@ -55,7 +55,8 @@ public class demo : UnityEngine.MonoBehaviour
 		if (dir == "IN")
 		{
 			fader = 1f;
-			while (fader > 0f)
+			// A choice (okToClick false) stops the fade-in, so that its fade-out ends in its scene.
+			while (fader > 0f && okToClick)
 			{
 				// Steps by twice deltaTime, so each fade lasts about half a second.
 				fader = fader - UnityEngine.Time.deltaTime * 2;

@@ -554,8 +554,8 @@ public class gameTimer : MonoBehaviour
 
 	public void Update()
 	{
-		// Time.timeScale is set back to tscale on every frame. Slow motion therefore goes through
-		// tscale and not through Time.timeScale.
+		// Time.timeScale is set back to tscale on every frame. Pause and slow motion therefore go
+		// through tscale and not through Time.timeScale.
 		if (tscale != Time.timeScale)
 			Time.timeScale = tscale;
 
@@ -599,10 +599,10 @@ public class gameTimer : MonoBehaviour
 			
 			if (GameManager.pausing) {
 				GameManager.pausing = false;
-				Time.timeScale = 1;
+				tscale = 1;
 			} else {
 				GameManager.pausing = true;
-				Time.timeScale = 0;
+				tscale = 0;
 			}
 		}
 

@@ -15,6 +15,7 @@ public class HudTests
 			Assert.Contains("Label \"00000000\" interface_values_big", game.Screen);
 			Assert.Contains("Label \"0/2\" interface_values", game.Screen);
 			Assert.Matches("Label \"[0-9]+\\.[0-9] sec\" interface_values_left", game.Screen);
+			Assert.DoesNotContain("GUITexture trickmaster", game.Screen);
 		}
 		foreach (var (mode, panel, value) in new[] { (1, "guiAirSpeed", "025000"), (2, "guiBonusRoundup", "15"), (3, "guiBubbleBonus", "01") })
 			using (Game game = Game.Round(mode))

@@ -35,10 +35,10 @@ public class KeyTests
 		game.Run("hold up", "seconds 1", "press p", "frames 1");
 		Assert.True(GameManager.pausing);
 		Assert.Contains("Texture pause_gui", game.Screen);
-		float clock = GameManager.gameTimer;
+		float clock = GameManager.gameTimer, time = Time.time;
 		Vector3 at = Game.Car.transform.position;
 		game.Run("frames 20");
-		Assert.Equal(clock, GameManager.gameTimer);
+		Assert.Equal((clock, time), (GameManager.gameTimer, Time.time));
 		Assert.Equal(at, Game.Car.transform.position);
 		game.Run("release up");
 		game.Run("press p", "frames 1", "hold q", "frames 2");

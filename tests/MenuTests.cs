@@ -25,7 +25,7 @@ public class MenuTests
 	[Fact]
 	public void DemoMenuSellsAtTheServersPriceAndFadesOutOnlyOnce()
 	{
-		using Game game = new Game("_Setup").Run("frames 40", "click Buy this game for $19.95");
+		using Game game = new Game("_Setup").Run("frames 5", "click Buy this game for $19.95");
 		Assert.True(game.Printed("open http://"));
 		game.Run("click Just play the Demo", "click Register this Game", "frames 40");
 		Assert.Equal("_Title", Application.loadedLevelName);
