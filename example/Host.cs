@@ -72,7 +72,7 @@ public static class Host
 			case "screen": Engine.Output(Engine.ScreenText); break;
 			case "where":
 				GameObject go = GameObject.Find(arg);
-				Engine.Output(arg + (go ? " " + go.transform.position : " not found"));
+				Engine.Output(arg + (go ? " " + go.transform.position + " " + go.transform.eulerAngles : " not found"));
 				break;
 			case "level":
 				string[] choice = arg.Split(' ');

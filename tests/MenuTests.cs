@@ -8,7 +8,7 @@ public class MenuTests
 	public void StartUpSkipsTheMovieAndSendsAnUnlicensedCopyToTheDemo()
 	{
 		using Game game = new Game().Run("frames 5", "press return", "frames 3");
-		Assert.Equal(new[] { "scene _Intro", "scene _Setup", "scene _Demo" }, game.Output.ToArray());
+		Assert.Equal(new[] { "scene _Intro", "scene _Setup", "scene _Demo" }, game.Output.Where(l => l.StartsWith("scene ")).ToArray());
 		Assert.Contains("title_track", Engine.Played);
 		Assert.True(GameManager.DEMO);
 	}

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static List<GameObject> building;
 		static string levelToLoad;
 
-		/// <summary>Where scene loads, opened pages, screenshots, Quit and logged messages go.</summary>
+		/// <summary>Where scene loads, sounds, opened pages, screenshots, Quit and logged messages go.</summary>
 		public static Action<string> Output = Console.WriteLine;
 		/// <summary>Set by Application.Quit: the host ends its loop.</summary>
 		public static bool quit;
@@ -27,6 +27,14 @@ namespace UnityEngine
 		public static readonly List<string> Played = new List<string>();
 
 		public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
+
+		/// <summary>A clip starts: it is recorded, and printed unless the listener's volume is 0.</summary>
+		internal static void Sound(string clip)
+		{
+			Played.Add(clip);
+			if (AudioListener.volume > 0)
+				Output("sound " + clip);
+		}
 
 		/// <summary>The text screen that the last frame drew.</summary>
 		public static string ScreenText => GUI.screen;

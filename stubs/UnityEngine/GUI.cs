@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI. Nothing is rendered: each
-// control becomes one line of a text screen (kind, text or texture, style, rect, alpha below 1), and the
-// host clicks a button by its text or types into the text field that follows a label.
+// control becomes one line of a text screen (kind, text or texture, style, rect, alpha below 1, colour
+// when not white), and the host clicks a button by its text or types into the text field that follows a label.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,15 +83,17 @@ namespace UnityEngine
 				line += " " + style.name;
 			if (rect.HasValue)
 				line += " " + rect.Value;
-			if (color.a < 1)
-				line += " a=" + Mathf.G(color.a);
-			lines.Add(line);
+			lines.Add(line + Tint());
 		}
 
 		internal static void TextureLine(Texture image, Rect? rect)
 		{
-			lines.Add(("Texture " + image?.name + " " + rect).TrimEnd() + (color.a < 1 ? " a=" + Mathf.G(color.a) : string.Empty));
+			lines.Add(("Texture " + image?.name + " " + rect).TrimEnd() + Tint());
 		}
+
+		/// <summary>GUI.color where it is not plain white: its alpha below 1, its colour when not white.</summary>
+		static string Tint() => (color.a < 1 ? " a=" + Mathf.G(color.a) : string.Empty)
+			+ (color.r < 1 || color.g < 1 || color.b < 1 ? " rgb=" + Mathf.G(color.r) + "," + Mathf.G(color.g) + "," + Mathf.G(color.b) : string.Empty);
 
 		/// <summary>True once, for the first button whose text holds the host's click.</summary>
 		internal static bool Clicked(string text)

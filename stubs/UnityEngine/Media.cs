@@ -99,7 +99,7 @@ namespace UnityEngine
 		public static float volume = 1;
 	}
 
-	/// <summary>Plays a clip for its length in real time; the host hears the clip's name.</summary>
+	/// <summary>Plays a clip for its length in real time; the host hears the clip's name (Engine.Sound).</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -114,7 +114,7 @@ namespace UnityEngine
 			if (!clip)
 				return;
 			end = Time.realtimeSinceStartup + clip.length;
-			Engine.Played.Add(clip.name);
+			Engine.Sound(clip.name);
 		}
 
 		public void Stop() => end = -1;
@@ -122,7 +122,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot)
 		{
 			if (oneShot)
-				Engine.Played.Add(oneShot.name);
+				Engine.Sound(oneShot.name);
 		}
 	}
 
