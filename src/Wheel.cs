@@ -35,7 +35,9 @@ public class Wheel : MonoBehaviour
 		Rigidbody body = car.rigidbody;
 		RaycastHit hit;
 		bool wasOff = wheeloff;
-		wheeloff = !Physics.Raycast(transform.position, -car.transform.up, out hit, radius + suspensionRange, car.mask);
+		// The ray starts a radius above the hub, inside the body, which a landing can't push below the ground.
+		Vector3 from = transform.position + car.transform.up * radius;
+		wheeloff = !Physics.Raycast(from, -car.transform.up, out hit, 2 * radius + suspensionRange, car.mask);
 		if (wheeloff)
 		{
 			// A front wheel leaving the ground while the wheelie has moved the centre of mass.
@@ -45,7 +47,7 @@ public class Wheel : MonoBehaviour
 		}
 		float share = body.mass * 0.25f;
 		Vector3 velocity = body.GetPointVelocity(hit.point);
-		float compression = radius + suspensionRange - hit.distance;
+		float compression = 2 * radius + suspensionRange - hit.distance;
 		float spring = compression * suspensionSpring - Vector3.Dot(velocity, car.transform.up) * suspensionDamper;
 		body.AddForceAtPosition(car.transform.up * Mathf.Max(spring, 0f), transform.position);
 

@@ -57,6 +57,16 @@ public class DrivingTests
 		Assert.True(normal > 1.5f && super > normal + 2 && car8 > normal + 2, normal + " " + super + " " + car8);
 	}
 
+	[Fact]
+	public void AfterAHighLandingUpDrivesTheCarOn()
+	{
+		using Game game = Game.Round(0);
+		game.Put("bonus_superjump", "press return", "seconds 1").Put("bonus_gravity", "press return", "seconds 1", "press space", "seconds 6");
+		Vector3 landed = Game.Car.transform.position;
+		game.Run("hold up", "seconds 2");
+		Assert.True(Vector3.Dot(Game.Car.transform.position - landed, Game.Car.transform.forward) > 5, landed + " " + Game.Car.transform.position);
+	}
+
 	static float Height(Game game)
 	{
 		float ground = Game.Car.transform.position.y, top = ground;
