@@ -288,7 +288,7 @@ public static class Arena
 	{
 		Block("Pinball_Table", level, -30, -12, 50, 20, 10, 40);
 		Obj("Pinball", null, -26.3f, -6.5f, 40).With<SphereCollider>().With<Rigidbody>();
-		Obj("Ballreturn", null, -36, -6.5f, 35).Box(2, 2, 2, true).With<BallReturn>();
+		Obj("Ballreturn", null, -36, -6.5f, 40).Box(2, 2, 2, true).With<BallReturn>();
 		AnimationClip punch = new AnimationClip { name = "punch", length = 0.6f };
 		punch.AddEvent(new AnimationEvent { time = 0.1f, functionName = "move_puncher", floatParameter = 1.5f });
 		punch.AddEvent(new AnimationEvent { time = 0.4f, functionName = "move_puncher", floatParameter = -1.5f });

@@ -90,9 +90,12 @@ public class SceneTests
 		Assert.Equal(360 - 17, Mathf.Repeat(Find("Platform_02").transform.localEulerAngles.z - before[1], 360), 0);
 		Assert.Equal(20, Mathf.Repeat(Find("Platform_03").transform.localEulerAngles.z - before[2], 360), 0);
 		Transform ball = Find("Pinball").transform;
-		ball.position = Find("Ballreturn").transform.position;
-		game.Run("frames 1");
+		Game.Car.transform.rotation = Quaternion.Euler(0, 270, 0);
+		game.Put(ball.position + new Vector3(5, 0.2f, 0), "hold up");
+		for (int i = 0; i < 200 && ball.position.z < 42; i++)
+			game.Run("frames 1");
 		Assert.Equal(new Vector3(-26.3213f, -6.224166f, 43.32477f), ball.position);
+		game.Run("release up");
 		Transform target = Find("paddle_target").transform;
 		ball.position = Find("paddle_trigger").transform.position;
 		Vector3 toward = target.position - ball.position;

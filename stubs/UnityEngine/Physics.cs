@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): physics. Rigidbodies integrate forces, torques and gravity
-// and rest on static colliders, which count as their world bounds (boxes and spheres alike); contacts
-// send OnCollisionEnter/Exit, a first overlap with a trigger sends OnTriggerEnter to both sides.
+// Stand-in for the Unity engine (UnityEngine): physics. Rigidbodies integrate forces, torques and gravity,
+// push each other apart and rest on static colliders, which count as their world bounds (boxes and spheres
+// alike); contacts send OnCollisionEnter/Exit, a first overlap with a trigger sends OnTriggerEnter to both sides.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -167,20 +167,7 @@ namespace UnityEngine
 				if (Physics.Inside(p, box))
 					contacts.Add(Physics.Penetration(p, box));
 			if (contacts.Count == 0)
-			{
-				var (min, max) = own.Bounds();
-				Vector3 lo = Vector3.zero, hi = Vector3.zero;
-				for (int a = 0; a < 3; a++)
-				{
-					lo[a] = Math.Max(min[a], box.min[a]);
-					hi[a] = Math.Min(max[a], box.max[a]);
-				}
-				Vector3 middle = (lo + hi) * 0.5f;
-				var (point, normal, depth) = Physics.Penetration(middle, box);
-				Vector3 size = hi - lo;
-				int axis = Math.Abs(normal.x) > 0.5f ? 0 : Math.Abs(normal.y) > 0.5f ? 1 : 2;
-				contacts.Add((point, normal, size[axis]));
-			}
+				contacts.Add(Physics.Across(own.Bounds(), box));
 			for (int pass = 0; pass < 4; pass++)
 				foreach (var (point, normal, depth) in contacts)
 				{
@@ -261,12 +248,42 @@ namespace UnityEngine
 			return (p, normal, best);
 		}
 
+		/// <summary>Where two boxes overlap: the overlap's middle, the face of the second box nearest to it, and the overlap's depth across that face.</summary>
+		internal static (Vector3 point, Vector3 normal, float depth) Across((Vector3 min, Vector3 max) own, (Vector3 min, Vector3 max) box)
+		{
+			Vector3 lo = Vector3.zero, hi = Vector3.zero;
+			for (int a = 0; a < 3; a++)
+			{
+				lo[a] = Math.Max(own.min[a], box.min[a]);
+				hi[a] = Math.Min(own.max[a], box.max[a]);
+			}
+			var (point, normal, _) = Penetration((lo + hi) * 0.5f, box);
+			int axis = Math.Abs(normal.x) > 0.5f ? 0 : Math.Abs(normal.y) > 0.5f ? 1 : 2;
+			return (point, normal, (hi - lo)[axis]);
+		}
+
+		/// <summary>Two bodies that meet are pushed apart across their overlap, each moved and its velocity changed by its share of the masses.</summary>
+		static void Separate(Rigidbody a, Rigidbody b, (Vector3 min, Vector3 max) own, (Vector3 min, Vector3 max) box)
+		{
+			var (_, normal, depth) = Across(own, box);
+			float share = b.mass / (a.mass + b.mass);
+			a.transform.position += normal * (depth * share);
+			b.transform.position -= normal * (depth * (1 - share));
+			float closing = Vector3.Dot(a.velocity - b.velocity, normal);
+			if (closing < 0)
+			{
+				a.velocity -= normal * (closing * share);
+				b.velocity += normal * (closing * (1 - share));
+			}
+		}
+
 		internal static void Step(List<GameObject> live)
 		{
 			float dt = Time.fixedDeltaTime;
 			colliders = live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
 			List<Rigidbody> bodies = live.Where(g => g.isActive).Select(g => g.rigidbody).Where(b => b).ToList();
 			List<(Rigidbody, Collider)> touching = new List<(Rigidbody, Collider)>();
+			List<Rigidbody> done = new List<Rigidbody>();
 			HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
 			foreach (Rigidbody body in bodies)
 			{
@@ -286,10 +303,16 @@ namespace UnityEngine
 								Send(other, "OnTriggerEnter", mine);
 							}
 						}
-						else if (!other.attachedRigidbody && Overlap(mine.Bounds(), box, 0.02f))
+						else if (!done.Contains(other.attachedRigidbody) && Overlap(mine.Bounds(), box, 0.02f))
 						{
+							// Two bodies meet once a step, when the first of them moves.
 							if (Overlap(mine.Bounds(), box))
-								body.Resolve(mine, other, box);
+							{
+								if (other.attachedRigidbody)
+									Separate(body, other.attachedRigidbody, mine.Bounds(), box);
+								else
+									body.Resolve(mine, other, box);
+							}
 							if (!touching.Contains((body, other)))
 							{
 								touching.Add((body, other));
@@ -301,6 +324,7 @@ namespace UnityEngine
 							}
 						}
 					}
+				done.Add(body);
 			}
 			foreach (var (body, other) in contacts.Where(c => !touching.Contains(c) && c.Item1 && c.Item2))
 			{
