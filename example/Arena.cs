@@ -261,9 +261,11 @@ public static class Arena
 			Obj(sign).Add<GUITexture>(g => g.texture = Tex(sign));
 
 		Tagged("spawn", null, 3, i => new Vector3(30 + i * 20, 0.65f, -60));
-		Tagged("wp100p", null, 10, i => new Vector3(10 + i * 8, 1, 0));
-		Tagged("wp500p", null, 5, i => new Vector3(10 + i * 15, 1, 30));
-		Tagged("wp5000p", null, 3, i => new Vector3(20 + i * 25, 1, 60));
+		// A car ignores a second bonus of one name within 0.5 s and still takes it away, so bonuses of
+		// one kind stand in columns 35 m apart: 0.7 s at the fastest car's top speed with nitro (50 m/s).
+		Tagged("wp100p", null, 10, i => new Vector3(i / 5 * 40, 1, -70 + i % 5 * 35));
+		Tagged("wp500p", null, 5, i => new Vector3(20, 1, -70 + i * 35));
+		Tagged("wp5000p", null, 3, i => new Vector3(80, 1, -50 + i * 50));
 		Tagged("wp1to41", Obj("_1to21").transform, 12, i => new Vector3(5 + i * 7, 1, -30));
 		Tagged("powerup", Obj("_Powerups").transform, 7, i => new Vector3(10 + i * 10, 1, -80));
 		Tagged("teleportspawner", null, 2, i => new Vector3(85, 1.5f, i == 0 ? -60 : 60));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -79,6 +80,26 @@ public class RoundTests
 		Assert.Contains("Label \"Best Time\"", game.Screen);
 		Assert.Contains("Label \"" + time + "\"", game.Screen);
 		Assert.Contains("Label \"BY Ace\"", game.Screen);
+	}
+
+	[Fact]
+	public void ACarAtTopSpeedAlongTheLineThroughBonusesOfAKindCountsEachOneThatVanishes()
+	{
+		using Game game = Game.Round(2, 9);
+		List<GameObject> hundreds = new List<GameObject>();
+		for (GameObject b; b = GameObject.Find("bonus_100p"); b.name = "seen")
+			hundreds.Add(b);
+		hundreds.ForEach(b => b.name = "bonus_100p");
+		Vector3 first = hundreds[0].transform.position;
+		Vector3 along = (hundreds.Skip(1).Select(b => b.transform.position).OrderBy(p => (p - first).sqrMagnitude).First() - first).normalized;
+		Game.Car.transform.rotation = Quaternion.LookRotation(along);
+		game.Put(first - along * 20 - new Vector3(0, 0.3f, 0), "hold up");
+		Game.Car.rigidbody.velocity = along * 50;
+		Game.Car.GetComponent<Car>().motorSpeed = 50;
+		game.Run("seconds 3.5");
+		int vanished = hundreds.Count(b => !b);
+		Assert.True(vanished > 2, vanished.ToString());
+		Assert.Equal(vanished, GameManager.bon100);
 	}
 
 	[Fact]
