@@ -414,7 +414,7 @@ public class Car : MonoBehaviour
                                 // Brake forces apply only at normal time scale; the horizontal
                                 // axis then adds a direct yaw change while sliding.
                                 if(Time.timeScale == 1.0) {
-                                    myR.AddForce(myR.velocity * 10);
+                                    myR.AddForce(-myR.velocity * 10);
                                     myR.AddTorque(Vector3.up * Input.GetAxisRaw("Horizontal"), ForceMode.VelocityChange);
                                 }
                             } else if(myRM < 1) {

@@ -12,9 +12,12 @@ public class DrivingTests
 		using Game game = Game.Round(0);
 		float start = Game.Car.transform.position.z;
 		game.Run("hold up", "seconds 3");
-		Assert.True(Speedo(game) > 36);
+		float top = Speedo(game);
+		Assert.True(top > 36);
 		Assert.True(Game.Car.transform.position.z > start + 10);
-		game.Run("release up", "hold b", "seconds 0.3");
+		game.Run("release up", "hold b", "frames 4");
+		Assert.True(Speedo(game) < top - 14, top + " to " + Speedo(game));
+		game.Run("seconds 0.3");
 		Assert.Contains(Engine.Played, c => c.StartsWith("tyre_"));
 		Assert.Contains("brakes", Engine.Played);
 		game.Run("seconds 3");
