@@ -758,19 +758,20 @@ public class gameTimer : MonoBehaviour
 			#region timed
 			// Timed mode counts down to zero instead of up. Once it reaches zero, the round ends.
 			if (GameManager.gameTimer > 0f) {
+				float last = GameManager.gameTimer;
 				GameManager.gameTimer -= Time.deltaTime;
 
-				// Each cue fires while the timer sits inside a 0.4 s window around the mark. That
-				// is 60 s, 30 s and 10 s left.
-				if ((GameManager.gameTimer < 60.2f && GameManager.gameTimer > 59.8f)
+				// Each cue fires once, on the frame the timer enters a 0.4 s window around the
+				// mark. That is 60 s, 30 s and 10 s left.
+				if ((GameManager.gameTimer < 60.2f && last >= 60.2f)
 				    && GameManager.instance.can_sfx ())
 					audio.PlayOneShot(audio_countdown_beep);
 
-				if ((GameManager.gameTimer < 30.2f && GameManager.gameTimer > 29.8f)
+				if ((GameManager.gameTimer < 30.2f && last >= 30.2f)
 				    && GameManager.instance.can_sfx ())
 					audio.PlayOneShot(audio_countdown_beep);
 
-				if ((GameManager.gameTimer < 10.2f && GameManager.gameTimer > 9.8f)
+				if ((GameManager.gameTimer < 10.2f && last >= 10.2f)
 				    && GameManager.instance.can_sfx ())
 					StartCoroutine(playSound(audio_a10sec));
 				

@@ -179,7 +179,7 @@ public class RoundTests
 		{
 			Engine.Played.Clear();
 			game.Run("seconds " + seconds);
-			Assert.Equal(cue, Engine.Played.FirstOrDefault());
+			Assert.Equal(cue, Engine.Played.SingleOrDefault());
 		}
 		Assert.DoesNotContain("well_done", game.Screen);
 		game.Run("seconds 1");
