@@ -21,7 +21,7 @@ public class BB_Arrow_Controller : MonoBehaviour {
 			myR.material.color = color;
 			camScript = Camera.main.gameObject.GetComponent<SmoothFollow>();
 			startPos = myT.position;
-			camChange = GameManager.opt_def_camera;
+			camChange = 0;
 		}
 		else {
 			Color color = myR.material.color;

@@ -26,6 +26,8 @@ public class SceneTests
 		game.Run("press c", "frames 20", "press c", "frames 2");
 		Assert.Equal(x + 9, arrow.localPosition.x);
 		Assert.Equal(0.2f, arrow.renderer.material.color.a);
+		using Game camera3 = Game.Round(3, 0, ("opt_def_camera", 3));
+		Assert.Equal(x, Game.Car.transform.Find("Arrow").localPosition.x);
 	}
 
 	[Fact]
