@@ -1146,24 +1146,23 @@ public class Car : MonoBehaviour
     }
 
     /// <summary>
-    /// Random.Range with ints excludes the max, so Length - 1 never picks the last clip, and a
-    /// one-clip array always plays index 0.
+    /// Random.Range with ints excludes the max, so Length picks any clip of the array.
     /// </summary>
     public void playCrash(string from) {
         if(GameManager.instance.can_sfx()) {
             switch(from) {
                 case "big":
-                    r = UnityEngine.Random.Range(0,crashSoundsBig.Length - 1);
+                    r = UnityEngine.Random.Range(0,crashSoundsBig.Length);
 
                     audio_crash.clip = crashSoundsBig[r];
                     break;
                 case "med":
-                    r = UnityEngine.Random.Range(0,crashSoundsMed.Length - 1);
+                    r = UnityEngine.Random.Range(0,crashSoundsMed.Length);
 
                     audio_crash.clip = crashSoundsMed[r];
                     break;
                 case "sma":
-                    r = UnityEngine.Random.Range(0,crashSoundsSmall.Length - 1);
+                    r = UnityEngine.Random.Range(0,crashSoundsSmall.Length);
 
                     audio_crash.clip = crashSoundsSmall[r];
                     break;

@@ -525,7 +525,7 @@ public class HSQuery : MonoBehaviour
 	/// </summary>
 	public static string shell(string filename, string arguments)
 	{
-		System.Diagnostics.Process process = HSQuery.shellp(filename, arguments);
+		using System.Diagnostics.Process process = HSQuery.shellp(filename, arguments);
 		string output = process.StandardOutput.ReadToEnd();
 		process.WaitForExit();
 		return output;

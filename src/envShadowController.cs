@@ -26,7 +26,7 @@ public class envShadowController : MonoBehaviour
 			for (int i = 0; i<GetComponent<Renderer>().materials.Length; i+=1)
 			{
 				Color c = GetComponent<Renderer>().materials[i].color;
-				c.b = 0.3f;
+				c.r = c.g = c.b = 0.3f;
 				GetComponent<Renderer>().materials[i].color = c;
 			}
 		}
