@@ -547,7 +547,7 @@ public class Car : MonoBehaviour
         }
 
     //  UPDATE CAM ROTATION!
-        if((bool)camMAIN && camMAIN.cam == 3)
+        if(camMAIN && camMAIN.cam == 3)
             camMAIN.doLateUpdate();
     }
 
@@ -759,7 +759,7 @@ public class Car : MonoBehaviour
         // motorTorque is at least 1, so the divisor is never zero.
         motorSpeed += motorSpeed * (-1) * motorDrag / motorTorque * Time.deltaTime;
 
-        if((bool)camMAIN && camMAIN.cam <3)
+        if(camMAIN && camMAIN.cam <3)
             camMAIN.doLateUpdate();
     }
 
@@ -1091,7 +1091,7 @@ public class Car : MonoBehaviour
     }
 
     void OnCollisionEnter(Collision collision) {
-        colTransform = collision.transform as Transform;
+        colTransform = collision.transform;
 
         // Hits with the level give crash sounds from speed bands: above 20, 12 or 2 m/s, each
         // raised by 5 on the ground. A hit in the air at 15 m/s plays the medium sound; the same

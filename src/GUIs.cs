@@ -669,7 +669,7 @@ public class swapCubeMap : MonoBehaviour
 		// and only if that object exists. Other scenes take gTimer's map.
 		if ((Application.loadedLevelName == "_Title"))
 		{
-			if ((bool) GameObject.Find("cubeMapList"))
+			if (GameObject.Find("cubeMapList"))
 			{
 				cubeMapList list = ((cubeMapList) GameObject.Find("cubeMapList").GetComponent("cubeMapList"));
 				renderer.material.SetTexture("_Cube", list.cubeMaps[GameManager.env_choice]);

@@ -17,7 +17,7 @@ public class Wheel_Truck_Middle : UnityEngine.MonoBehaviour
 	{
 		graphic.localPosition = wheel_to_match.localPosition;
 		// Position is copied exactly except z, which sits 0.05 further along.
-		float z = wheel_to_match.localPosition.z + (float)0.05;
+		float z = wheel_to_match.localPosition.z + 0.05f;
 		UnityEngine.Vector3 vector = graphic.localPosition;
 		vector.z = z;
 		UnityEngine.Vector3 vector2 = graphic.localPosition = vector;

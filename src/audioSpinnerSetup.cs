@@ -10,15 +10,15 @@ public class audioSpinnerSetup : UnityEngine.MonoBehaviour
 	{
 		// Without a GameManager, the assigned clip is kept. Otherwise silence replaces spinner
 		// when effects are off.
-		if ((bool)(UnityEngine.Object)GameManager.instance)
+		if (GameManager.instance)
 		{
 			if (GameManager.instance.can_sfx())
 			{
-				((UnityEngine.Component)this).audio.clip = spinner;
+				audio.clip = spinner;
 			}
 			else
 			{
-				((UnityEngine.Component)this).audio.clip = silence;
+				audio.clip = silence;
 			}
 		}
 	}

@@ -7,15 +7,15 @@ public class audio_sfx_checker : UnityEngine.MonoBehaviour
 	{
 		// Acts only with a GameManager, an AudioSource and effects enabled, then flips the playing
 		// state.
-		if ((bool)(UnityEngine.Object)GameManager.instance && (bool)((UnityEngine.Component)this).audio && GameManager.instance.can_sfx())
+		if (GameManager.instance && audio && GameManager.instance.can_sfx())
 		{
-			if (!((UnityEngine.Component)this).audio.isPlaying)
+			if (!audio.isPlaying)
 			{
-				((UnityEngine.Component)this).audio.Play();
+				audio.Play();
 			}
-			else if (((UnityEngine.Component)this).audio.isPlaying)
+			else if (audio.isPlaying)
 			{
-				((UnityEngine.Component)this).audio.Stop();
+				audio.Stop();
 			}
 		}
 	}

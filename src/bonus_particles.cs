@@ -8,13 +8,13 @@ public class bonus_particles : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		// The count must pass 400 first, so the burst isn't removed before it has emitted.
-		if (((UnityEngine.Component)this.transform).particleEmitter.particleCount > 400)
+		if (transform.particleEmitter.particleCount > 400)
 		{
 			done = true;
 		}
-		if (((UnityEngine.Component)this.transform).particleEmitter.particleCount < 10 && done)
+		if (transform.particleEmitter.particleCount < 10 && done)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this.transform).gameObject);
+			UnityEngine.Object.Destroy(transform.gameObject);
 		}
 	}
 

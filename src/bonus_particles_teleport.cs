@@ -8,13 +8,13 @@ public class bonus_particles_teleport : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		// The count must pass 150 first, so the burst isn't removed before it has emitted.
-		if (((UnityEngine.Component)this.transform).particleEmitter.particleCount > 150)
+		if (transform.particleEmitter.particleCount > 150)
 		{
 			done = true;
 		}
-		if (((UnityEngine.Component)this.transform).particleEmitter.particleCount < 10 && done)
+		if (transform.particleEmitter.particleCount < 10 && done)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this.transform).gameObject);
+			UnityEngine.Object.Destroy(transform.gameObject);
 		}
 	}
 

@@ -8,7 +8,7 @@ public class carFollow : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public virtual void Main()

@@ -12,7 +12,7 @@ public class demo : UnityEngine.MonoBehaviour
 	/// Shown price until getPrice succeeds. It is kept if the reply fails, times out or lacks a
 	/// decimal point.
 	/// </summary>
-	private float price = (float)14.97;
+	private float price = 14.97f;
 
 	public virtual void Awake()
 	{
@@ -89,20 +89,20 @@ public class demo : UnityEngine.MonoBehaviour
 	public virtual void OnGUI()
 	{
 		UnityEngine.GUI.skin = mySkin;
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width - 270), (float)(UnityEngine.Screen.height - 56), (float)250, (float)46), "Just play the Demo", "Main_Button_Huge_46_dull") && okToClick)
+		if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - 270, UnityEngine.Screen.height - 56, 250, 46), "Just play the Demo", "Main_Button_Huge_46_dull") && okToClick)
 		{
 			// Blocks another play or register choice once a fade-out has started.
 			okToClick = false;
 			GameManager.instance.playMenuSound("Normal");
 			StartCoroutine_Auto(doFader("OUT"));
 		}
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 115), (float)(UnityEngine.Screen.height - 56), (float)230, (float)46), "Register this Game", "Main_Button_Huge_46_yellow") && okToClick)
+		if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 115, UnityEngine.Screen.height - 56, 230, 46), "Register this Game", "Main_Button_Huge_46_yellow") && okToClick)
 		{
 			okToClick = false;
 			GameManager.instance.playMenuSound("Normal");
 			StartCoroutine_Auto(doFader("REGISTER"));
 		}
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)20, (float)(UnityEngine.Screen.height - 56), (float)250, (float)46), "Buy this game for $" + price, "Main_Button_Huge_46_yellow"))
+		if (UnityEngine.GUI.Button(new UnityEngine.Rect(20, UnityEngine.Screen.height - 56, 250, 46), "Buy this game for $" + price, "Main_Button_Huge_46_yellow"))
 		{
 			GameManager.instance.playMenuSound("Normal");
 			UnityEngine.Application.OpenURL("http://games.studio.example/stuntmania.aspx");
@@ -113,7 +113,7 @@ public class demo : UnityEngine.MonoBehaviour
 			UnityEngine.Color color = UnityEngine.GUI.color;
 			color.a = fader;
 			UnityEngine.GUI.color = color;
-			UnityEngine.GUI.Box(new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), string.Empty, "black");
+			UnityEngine.GUI.Box(new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height), string.Empty, "black");
 		}
 	}
 

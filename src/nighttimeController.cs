@@ -6,9 +6,9 @@ public class nighttimeController : MonoBehaviour
 	{
 		// Any nonzero night setting turns on this object and all its children.
 		if (GameManager.opt_nighttime != 0)
-			(transform.gameObject as GameObject).SetActiveRecursively(true);
+			transform.gameObject.SetActiveRecursively(true);
 			
 		else	
-			(transform.gameObject as GameObject).SetActiveRecursively(false);
+			transform.gameObject.SetActiveRecursively(false);
 	}
 }
