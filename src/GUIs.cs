@@ -659,8 +659,7 @@ public class swapCubeMap : MonoBehaviour
 
 	public void Start()
 	{
-		swapCubeMap self = this;
-		self.swap();
+		swap();
 	}
 
 	public void swap()

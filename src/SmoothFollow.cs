@@ -207,7 +207,7 @@ public class SmoothFollow : MonoBehaviour {
 				myTemp.position=myT.position;
 			}else if(cam==2){ 
 				// The chase starts fully pulled back, at full height and distance.
-				targetHeight = 7;distance = 6;float dist=distance;height = 7;tempheight=height;heightDamping = 4;rotationDamping = 4;turnFromInput = 25;tempdist=dist;touching=false;checkingTrigger=false;
+				targetHeight = 7;distance = 6;height = 7;tempheight=height;heightDamping = 4;rotationDamping = 4;turnFromInput = 25;tempdist=distance;touching=false;checkingTrigger=false;
 			}else if(cam==3){
 				
 			}

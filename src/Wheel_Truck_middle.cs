@@ -20,7 +20,7 @@ public class Wheel_Truck_Middle : UnityEngine.MonoBehaviour
 		float z = wheel_to_match.localPosition.z + 0.05f;
 		UnityEngine.Vector3 vector = graphic.localPosition;
 		vector.z = z;
-		UnityEngine.Vector3 vector2 = graphic.localPosition = vector;
+		graphic.localPosition = vector;
 		graphic.transform.rotation = wheel_to_match.rotation;
 		// Only a rise above the highest count seen starts a 0.4 s burst.
 		if (GameManager.Wheelie > oldWheelie)

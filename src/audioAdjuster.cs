@@ -6,8 +6,7 @@ public class audioAdjuster : UnityEngine.MonoBehaviour
 {
 	public virtual void Start()
 	{
-		audioAdjuster self_ = this;
-		StartCoroutine(self_.VolToggle());
+		StartCoroutine(VolToggle());
 	}
 
 	/// <summary>

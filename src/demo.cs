@@ -16,14 +16,12 @@ public class demo : UnityEngine.MonoBehaviour
 
 	public virtual void Awake()
 	{
-		demo self_ = this;
-		StartCoroutine(self_.getPrice());
+		StartCoroutine(getPrice());
 	}
 
 	public virtual void Start()
 	{
-		demo self_ = this;
-		StartCoroutine(self_.doFader("IN"));
+		StartCoroutine(doFader("IN"));
 	}
 
 	public virtual IEnumerator getPrice()

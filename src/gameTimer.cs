@@ -349,19 +349,16 @@ public class gameTimer : MonoBehaviour
 		follow.targetLook = cLogic.camLook;
 
 		// Puts the follow camera straight above the car, 20 units up, before it starts following.
-		float px = car.transform.position.x;
 		Vector3 pos = follow.transform.position;
-		pos.x = px;
+		pos.x = car.transform.position.x;
 		follow.transform.position = pos;
 		
-		float pz = car.transform.position.z;
 		Vector3 pos2 = follow.transform.position;
-		pos2.z = pz;
+		pos2.z = car.transform.position.z;
 		follow.transform.position = pos2;
 
-		float py = car.transform.position.y + 20f;
 		Vector3 pos3 = follow.transform.position;
-		pos3.y = py;
+		pos3.y = car.transform.position.y + 20f;
 		follow.transform.position = pos3;
 
 		// The camera's collider ignores every collider on the car, so the camera cannot push the

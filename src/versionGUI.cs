@@ -106,9 +106,8 @@ public class versionGUI : MonoBehaviour
         // everything else on screen.
         if (fader > 0.0f)
         {
-            float alpha = fader;
             Color myGUI = GUI.color;
-            myGUI.a = alpha;
+            myGUI.a = fader;
             GUI.color = myGUI;
             
             GUI.Box(new Rect(0,0,Screen.width,Screen.height),"","black");
