@@ -726,7 +726,7 @@ public class Car : MonoBehaviour
         // steeringAngle * 0.011111 is the angle divided by 90. With full lock and a 45 degree
         // angle this gives a look vector of (0.5, 0, 0.5), which turns the front wheels 45
         // degrees. The z term shrinks as the x term grows, so the vector still points forward.
-        wheelFL.localRotation = wheelFR.localRotation = Quaternion.LookRotation(new Vector3(steeringInput * sA,0,1+1*(-1)*Mathf.Abs(steeringInput * sA)));
+        wheelFL.localRotation = wheelFR.localRotation = Quaternion.LookRotation(new Vector3(steeringInput * sA,0,1-Mathf.Abs(steeringInput * sA)));
 
         // Torque falls from maxTorque/30 at standstill to minTorque/30 at maxMotorSpeed, scaled by
         // throttle and clamped to at least 1, so the later divisions by motorTorque never divide
@@ -757,7 +757,7 @@ public class Car : MonoBehaviour
 
         // Drag is divided by torque, so at low torque the same drag slows the motor much harder;
         // motorTorque is at least 1, so the divisor is never zero.
-        motorSpeed += motorSpeed * (-1) * motorDrag / motorTorque * Time.deltaTime;
+        motorSpeed += -motorSpeed * motorDrag / motorTorque * Time.deltaTime;
 
         if(camMAIN && camMAIN.cam <3)
             camMAIN.doLateUpdate();
@@ -894,7 +894,7 @@ public class Car : MonoBehaviour
                 // The name is split on '_' and the second part is this teleport's index. A new
                 // index is drawn until it differs, so this needs at least two teleports or the
                 // loop never ends.
-                string[] cSplit = colName.Split("_"[0]);
+                string[] cSplit = colName.Split('_');
                 int rTele = int.Parse(cSplit[1]);
 
                 while(rTele == int.Parse(cSplit[1]))
@@ -1135,7 +1135,7 @@ public class Car : MonoBehaviour
 
             audio_tyre.clip = tyreSounds[r];
             // Tyre and crash sounds vary pitch randomly between 0.7 and 1.3.
-            audio_tyre.pitch = 1.0f + UnityEngine.Random.Range(0.3f*(-1),0.3f);
+            audio_tyre.pitch = 1.0f + UnityEngine.Random.Range(-0.3f,0.3f);
             audio_tyre.Play();
         }
     }
@@ -1171,7 +1171,7 @@ public class Car : MonoBehaviour
                     break;
             }
 
-            audio_crash.pitch = 1f + UnityEngine.Random.Range(0.3f*(-1),0.3f);
+            audio_crash.pitch = 1f + UnityEngine.Random.Range(-0.3f,0.3f);
             audio_crash.Play();
         }
     }

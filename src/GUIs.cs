@@ -52,7 +52,7 @@ public class powerup_manager : MonoBehaviour
 	{
 		// Counts the "hardarea" objects once at start; the top panel shows this as the total next
 		// to GameManager.hardtoreach_num.
-		htr_num = UnityScript.Lang.Extensions.get_length(GameObject.FindGameObjectsWithTag("hardarea"));
+		htr_num = GameObject.FindGameObjectsWithTag("hardarea").Length;
 		if (GameManager.opt_gamepad)
 		{
 			offset = 40;
@@ -64,7 +64,7 @@ public class powerup_manager : MonoBehaviour
 		{
 			// Each power-up takes one slot, so there are more slots than the six power-ups that
 			// can use them.
-			xPositions.Add(UnityScript.Lang.UnityBuiltins.parseInt(checked((Screen.height - offset) - (65 * i))));
+			xPositions.Add(Screen.height - offset - 65 * i);
 		}
 	}
 
@@ -145,7 +145,7 @@ public class powerup_manager : MonoBehaviour
 		// Nitro only runs when it is unlocked and the wheels are on the ground. Holding the button
 		// drains nitroTime at 10 per second and sets the boost factor to 2.5. Below 0.2 the boost
 		// snaps back to 1 and nitroTime to 0.
-		if ((((GameManager.nitroTime > (1 * -1)) && GameManager.nitroEnabled) && !GameManager.gTimer.cLogic.offGround))
+		if ((((GameManager.nitroTime > -1) && GameManager.nitroEnabled) && !GameManager.gTimer.cLogic.offGround))
 		{
 			if ((Input.GetButton("nitro") || (GameManager.opt_gamepad && GamepadController.StateButton("NITRO"))))
 			{
@@ -301,27 +301,27 @@ public class powerup_manager : MonoBehaviour
 			GUI.Label(checked(new Rect(Screen.width - 353, Screen.height - 105, 100, 20)), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
 		}
 		// A mover still at -70 has not been given a slot, so its icon is not drawn.
-		if ((pSuperspinMover > (0 - 70)))
+		if ((pSuperspinMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pSuperspinMover, 72, 60), pSuperspin);
 		}
-		if ((pMirrorMover > (0 - 70)))
+		if ((pMirrorMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pMirrorMover, 72, 60), pMirror);
 		}
-		if ((pNitroMover > (0 - 70)))
+		if ((pNitroMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pNitroMover, 72, 60), pNitro);
 		}
-		if ((pTeleportMover > (0 - 70)))
+		if ((pTeleportMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pTeleportMover, 72, 60), pTeleport);
 		}
-		if ((pGravityMover > (0 - 70)))
+		if ((pGravityMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pGravityMover, 72, 60), pGravity[gravity_num]);
 		}
-		if ((pSliderMover > (0 - 70)))
+		if ((pSliderMover > -70))
 		{
 			GUI.DrawTexture(new Rect(0f, pSliderMover, 72, 60), pSlider);
 		}
@@ -338,7 +338,7 @@ public class teleport_Spin_Arrows : MonoBehaviour
 	public void Update()
 	{
 		// Spins about the local X axis at 10 degrees per second in the negative direction.
-		transform.Rotate(Time.deltaTime * -1 * 10, 0, 0);
+		transform.Rotate(Time.deltaTime * -10, 0, 0);
 	}
 
 	public void Main()

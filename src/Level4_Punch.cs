@@ -7,7 +7,7 @@ public class Level4_Punch : MonoBehaviour
 	
 	public void Start()
 	{
-		transform.position = new Vector3(26.43706f*-1, 6.104779f*-1, 52.62513f);
+		transform.position = new Vector3(-26.43706f, -6.104779f, 52.62513f);
 	}
 	
 	

@@ -90,10 +90,10 @@ public class SmoothFollow : MonoBehaviour {
 					parentAngles.z=Mathf.Clamp(parentAngles.z+(Time.deltaTime*500),0,180);
 					carLogic.camParent.localEulerAngles=parentAngles;
 					lookPos=carLogic.camLook.localPosition;
-					lookPos.y=Mathf.Lerp(lookPos.y,20*-1*carLogic.steeringInput,Time.deltaTime);
+					lookPos.y=Mathf.Lerp(lookPos.y,-20*carLogic.steeringInput,Time.deltaTime);
 					carLogic.camLook.localPosition=lookPos;
 					Vector3 followPos=carLogic.camFollow.localPosition;
-					followPos.y=Mathf.Lerp(followPos.y,15*-1*carLogic.steeringInput*Mathf.Abs(carLogic.motorInput),Time.deltaTime);
+					followPos.y=Mathf.Lerp(followPos.y,-15*carLogic.steeringInput*Mathf.Abs(carLogic.motorInput),Time.deltaTime);
 					carLogic.camFollow.localPosition=followPos;
 				}else if(carLogic.motorSpeed>=0 || carLogic.motorInput==0){
 					Vector3 parentAngles=carLogic.camParent.localEulerAngles;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using UnityScript.Lang;
 
 [Serializable]
 public class gameTimer : MonoBehaviour
@@ -313,9 +312,8 @@ public class gameTimer : MonoBehaviour
 
 		// One fifth of the bonuses, rounded down, is taken off the target count, so the player
 		// only has to collect the rest. For example, 23 placed bonuses gives 23 / 5 = 4, and the
-		// target becomes 19. With fewer than 5 bonuses nothing is taken off. The count is integer,
-		// so the division truncates before parseInt sees it.
-		int thingysModi = UnityBuiltins.parseInt(GameManager.num_bonuses / 5);
+		// target becomes 19. With fewer than 5 bonuses nothing is taken off.
+		int thingysModi = GameManager.num_bonuses / 5;
 		GameManager.num_bonuses = checked(GameManager.num_bonuses - thingysModi);
 
 
@@ -698,7 +696,7 @@ public class gameTimer : MonoBehaviour
 			} else if (fadeOk) {
 				// Rounds the final time to one decimal place. For example, 12.34 becomes 123.4,
 				// which rounds to 123, then divides back to 12.3.
-				GameManager.gameTimer = Convert.ToSingle(Mathf.Round(GameManager.gameTimer * 10)) / 10;
+				GameManager.gameTimer = Mathf.Round(GameManager.gameTimer * 10) / 10;
 
 				StartCoroutine(Waiting(2, "_Scores"));
 				GameManager.instance.playMenuSound("HighScore");
@@ -713,7 +711,7 @@ public class gameTimer : MonoBehaviour
 				GameManager.gameTimer += Time.deltaTime;
 			} else if (fadeOk) {
 				StartCoroutine(Waiting(2, "_Scores"));
-				GameManager.gameTimer = Convert.ToSingle(Mathf.Round(GameManager.gameTimer * 10)) / 10;
+				GameManager.gameTimer = Mathf.Round(GameManager.gameTimer * 10) / 10;
 
 				GameManager.instance.playMenuSound("HighScore");
 			}
@@ -728,7 +726,7 @@ public class gameTimer : MonoBehaviour
 			if (GameManager.bubbleCount != 11) {
 				GameManager.gameTimer += Time.deltaTime;
 			} else if (fadeOk) {
-				GameManager.gameTimer = Convert.ToSingle(Mathf.Round(GameManager.gameTimer * 10)) / 10;
+				GameManager.gameTimer = Mathf.Round(GameManager.gameTimer * 10) / 10;
 				StartCoroutine(Waiting(2, "_Scores"));
 				GameManager.instance.playMenuSound("HighScore");
 			}
@@ -743,7 +741,7 @@ public class gameTimer : MonoBehaviour
 			if (GameManager.superSpin <= 19 || GameManager.hangTime <= 9 || GameManager.Wheelie <= 9) {
 				GameManager.gameTimer += Time.deltaTime;
 			} else if (fadeOk) {
-				GameManager.gameTimer = Convert.ToSingle(Mathf.Round(GameManager.gameTimer * 10)) / 10;
+				GameManager.gameTimer = Mathf.Round(GameManager.gameTimer * 10) / 10;
 				StartCoroutine(Waiting(2, "_Scores"));
 				GameManager.instance.playMenuSound("HighScore");
 			}

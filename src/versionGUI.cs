@@ -23,7 +23,7 @@ public class versionGUI : MonoBehaviour
         yield return versionRequest;
         // The server answers "N/A" when it has no version to report, which skips the check
         // entirely.
-        if (versionRequest.error == null && versionRequest.data.ToString() != "N/A")
+        if (versionRequest.error == null && versionRequest.data != "N/A")
         {
             string[] currentVer = versionRequest.data.Split('.');
             string[] myVer = GameManager.version.Split('.');
@@ -35,17 +35,17 @@ public class versionGUI : MonoBehaviour
                 if (UnityBuiltins.parseInt(currentVer[0]) > UnityBuiltins.parseInt(myVer[0]))
                 {
                     download = true;
-                    ver = versionRequest.data.ToString();
+                    ver = versionRequest.data;
                 }
                 else if (UnityBuiltins.parseInt(currentVer[0]) == UnityBuiltins.parseInt(myVer[0]) && UnityBuiltins.parseInt(currentVer[1]) > UnityBuiltins.parseInt(myVer[1]))
                 {
                     download = true;
-                    ver = versionRequest.data.ToString();
+                    ver = versionRequest.data;
                 }
                 else if (myVer.Length <= currentVer.Length && UnityBuiltins.parseInt(currentVer[0]) == UnityBuiltins.parseInt(myVer[0]) && UnityBuiltins.parseInt(currentVer[1]) == UnityBuiltins.parseInt(myVer[1]) && UnityBuiltins.parseInt(currentVer[2]) > UnityBuiltins.parseInt(myVer[2]))
                 {
                     download = true;
-                    ver = versionRequest.data.ToString();
+                    ver = versionRequest.data;
                 }
             }
             else if (myVer.Length == 2)
@@ -53,12 +53,12 @@ public class versionGUI : MonoBehaviour
                 if (UnityBuiltins.parseInt(currentVer[0]) > UnityBuiltins.parseInt(myVer[0]))
                 {
                     download = true;
-                    ver = versionRequest.data.ToString();
+                    ver = versionRequest.data;
                 }
                 else if (UnityBuiltins.parseInt(currentVer[0]) == UnityBuiltins.parseInt(myVer[0]) &&  UnityBuiltins.parseInt(currentVer[1]) > UnityBuiltins.parseInt(myVer[1]))
                 {
                     download = true;
-                    ver = versionRequest.data.ToString();
+                    ver = versionRequest.data;
                 }
             }
         }   

@@ -33,14 +33,8 @@ namespace UnityScript.Lang
 		}
 	}
 
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
-	}
-
 	public static class UnityBuiltins
 	{
-		public static int parseInt(int value) => value;
 		public static int parseInt(float value) => (int)value;
 
 		/// <summary>As in JavaScript: the leading integer of the text ("12abc" gives 12); none gives 0.</summary>
