@@ -362,14 +362,8 @@ public class gameTimer : MonoBehaviour
 		// The camera's collider ignores every collider on the car, so the camera cannot push the
 		// car or hit it.
 		if (camCollider) {
-			System.Array _cols = (System.Array)car.gameObject.GetComponentsInChildren(typeof(Collider));
-			IEnumerator _col = _cols.GetEnumerator();
-
-			while(_col.MoveNext()) {
-				Collider _c = (Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(_col.Current, typeof(Collider));
-				Physics.IgnoreCollision(camCollider, _c);
-
-			}
+			foreach (Collider c in car.gameObject.GetComponentsInChildren(typeof(Collider)))
+				Physics.IgnoreCollision(camCollider, c);
 		}
 
 		// The spawned car starts still.
@@ -415,7 +409,7 @@ public class gameTimer : MonoBehaviour
 	/// it holds for t seconds, fades the text out and darkens the backdrop fully. After 0.2 s it
 	/// always loads "_Title". The "_Scores" value only sets showTrophy first.
 	/// </summary>
-	public IEnumerator Waiting(System.Object t, System.Object level)
+	public IEnumerator Waiting(float t, string level)
 	{
 		// Stops another end or quit request from starting a second Waiting.
 		fadeOk = false;
@@ -437,7 +431,7 @@ public class gameTimer : MonoBehaviour
 		faderBack = 0.5f;
 		faderText = 1;
 
-		yield return new WaitForSeconds(System.Convert.ToSingle(t));
+		yield return new WaitForSeconds(t);
 		
 		while (faderText > 0f) {
 			faderBack = faderBack + Time.deltaTime;
@@ -450,7 +444,7 @@ public class gameTimer : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.2f);
 
-		if (object.Equals(level, "_Scores"))
+		if (level == "_Scores")
 			GameManager.showTrophy = true;
 
 		Application.LoadLevel("_Title");
@@ -791,8 +785,8 @@ public class gameTimer : MonoBehaviour
 
 		// Six power-ups are placed on six different random "powerup" places. The scene needs at
 		// least six, or a later Random.Range gets an empty array.
-		object bbn = Instantiate(bon_nitro, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_nitro");
+		UnityEngine.Object bbn = Instantiate(bon_nitro, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
+		bbn.name = "bonus_nitro";
 		bonusestospin.Add(bbn);
 		// DestroyImmediate takes the used place out of the tag search that follows, so no two
 		// power-ups share a place.
@@ -801,28 +795,28 @@ public class gameTimer : MonoBehaviour
 		
 		_rand2 = UnityEngine.Random.Range(0, places2.Length);
 		bbn = Instantiate(bon_mirror, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_mirror");
+		bbn.name = "bonus_mirror";
 		bonusestospin.Add(bbn);
 		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
 		places2 = GameObject.FindGameObjectsWithTag("powerup");
 		
 		_rand2 = UnityEngine.Random.Range(0, places2.Length);
 		bbn = Instantiate(bon_superjump, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_superjump");
+		bbn.name = "bonus_superjump";
 		bonusestospin.Add(bbn);
 		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
 		places2 = GameObject.FindGameObjectsWithTag("powerup");
 		
 		_rand2 = UnityEngine.Random.Range(0, places2.Length);
 		bbn = Instantiate(bon_teleport, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_teleport");
+		bbn.name = "bonus_teleport";
 		bonusestospin.Add(bbn);
 		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
 		places2 = GameObject.FindGameObjectsWithTag("powerup");	
 
 		_rand2 = UnityEngine.Random.Range(0, places2.Length);
 		bbn = Instantiate(bon_gravity, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_gravity");
+		bbn.name = "bonus_gravity";
 		bonusestospin.Add(bbn);
 		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
 		places2 = GameObject.FindGameObjectsWithTag("powerup");		
@@ -831,7 +825,7 @@ public class gameTimer : MonoBehaviour
 		// The last power-up's place is not removed one by one. The whole "_Powerups" container is
 		// destroyed after it.
 		bbn = Instantiate(bon_slider, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		Boo.Lang.Runtime.RuntimeServices.SetProperty(bbn, "name", "bonus_slider");
+		bbn.name = "bonus_slider";
 		bonusestospin.Add(bbn);
 		
 		places2 = null;
@@ -1212,9 +1206,9 @@ public class gameTimer : MonoBehaviour
 	#endregion GUI
 
 	#region coroutines
-	public IEnumerator playSound(System.Object clip)
+	public IEnumerator playSound(AudioClip clip)
 	{
-		audio.clip = (AudioClip)Boo.Lang.Runtime.RuntimeServices.Coerce(clip, typeof(AudioClip));
+		audio.clip = clip;
 		// Music drops while the clip plays and returns to the saved volume afterwards.
 		GameManager.instance.music_volume(0.22f);
 		audio.Play();

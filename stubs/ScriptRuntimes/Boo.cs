@@ -12,9 +12,6 @@ namespace Boo.Lang.Runtime
 		public static object GetProperty(object target, string name) =>
 			target.GetType().InvokeMember(name, Members | BindingFlags.GetProperty | BindingFlags.GetField, null, target, null);
 
-		public static void SetProperty(object target, string name, object value) =>
-			target.GetType().InvokeMember(name, Members | BindingFlags.SetProperty | BindingFlags.SetField, null, target, new[] { value });
-
 		public static object Invoke(object target, string name, object[] args) =>
 			target.GetType().InvokeMember(name, Members | BindingFlags.InvokeMethod, null, target, args);
 
