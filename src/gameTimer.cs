@@ -244,8 +244,8 @@ public class gameTimer : MonoBehaviour
 		if (GameManager.gameModeNum == 3) {
 			int it = 1;
 			int spawnindex = 1;
-			int thatone = 99;
-			GameObject bnus = null;
+			int pick = 99;
+			GameObject bubble = null;
 			GameObject[] all1to41 = GameObject.FindGameObjectsWithTag("wp1to41");
 
 
@@ -253,15 +253,15 @@ public class gameTimer : MonoBehaviour
 			// scene needs at least 11 of these waypoints, or the index range runs out. The total
 			// of 11 has to match the bubbleCount check in Update's mode 3.
 			for (int i = 1; i <= 11; i++) {
-				thatone = UnityEngine.Random.Range(0, all1to41.Length);
+				pick = UnityEngine.Random.Range(0, all1to41.Length);
 				
-				bnus = (GameObject)UnityEngine.Object.Instantiate(bonus_1to41, all1to41[thatone].transform.position, Quaternion.identity);
-				bnus.transform.name = it.ToString();
-				((TextMesh)bnus.GetComponent("TextMesh")).text = it.ToString();
+				bubble = (GameObject)UnityEngine.Object.Instantiate(bonus_1to41, all1to41[pick].transform.position, Quaternion.identity);
+				bubble.transform.name = it.ToString();
+				((TextMesh)bubble.GetComponent("TextMesh")).text = it.ToString();
 				// DestroyImmediate, not Destroy, because the next line searches by tag again. A
 				// deferred Destroy would leave the used waypoint in that search, so it could be
 				// picked twice.
-				UnityEngine.Object.DestroyImmediate(all1to41[thatone].gameObject);
+				UnityEngine.Object.DestroyImmediate(all1to41[pick].gameObject);
 				all1to41 = GameObject.FindGameObjectsWithTag("wp1to41");
 				it = it + 1;
 			}
@@ -313,18 +313,18 @@ public class gameTimer : MonoBehaviour
 		// One fifth of the bonuses, rounded down, is taken off the target count, so the player
 		// only has to collect the rest. For example, 23 placed bonuses gives 23 / 5 = 4, and the
 		// target becomes 19. With fewer than 5 bonuses nothing is taken off.
-		int thingysModi = GameManager.num_bonuses / 5;
-		GameManager.num_bonuses = checked(GameManager.num_bonuses - thingysModi);
+		int bonusesTakenOff = GameManager.num_bonuses / 5;
+		GameManager.num_bonuses = GameManager.num_bonuses - bonusesTakenOff;
 
 
-		int position = 99;
+		int spawnCount = 99;
 		// The scene needs at least one "spawn" point. Random.Range with integers excludes its
 		// maximum, so rnd always stays inside the array.
 		GameObject[] car_spawnpoints = GameObject.FindGameObjectsWithTag("spawn");
-		position = car_spawnpoints.Length;
-		int rnd = UnityEngine.Random.Range(0, position);
-		while (rnd == position)
-			rnd = UnityEngine.Random.Range(0, position);
+		spawnCount = car_spawnpoints.Length;
+		int rnd = UnityEngine.Random.Range(0, spawnCount);
+		while (rnd == spawnCount)
+			rnd = UnityEngine.Random.Range(0, spawnCount);
 
 		// car_choice indexes carNames, so it has to be 0 to 9. The prefab is loaded from
 		// Resources/cars.
@@ -487,7 +487,7 @@ public class gameTimer : MonoBehaviour
 			if (car && carTransform.position.y < -50f) {
 				GameManager.instance.playMenuSound("FanFare");
 				GameManager.genScore += 7500;
-				GameManager.outofarena_num = checked(GameManager.outofarena_num + 1);
+				GameManager.outofarena_num = GameManager.outofarena_num + 1;
 
 				outofbounds = true;
 				yield return new WaitForSeconds(2);
@@ -780,55 +780,55 @@ public class gameTimer : MonoBehaviour
 
 	public void fill_powerup_places()
 	{
-		GameObject[] places2 = GameObject.FindGameObjectsWithTag("powerup");
-		int _rand2 = UnityEngine.Random.Range(0, places2.Length);
+		GameObject[] places = GameObject.FindGameObjectsWithTag("powerup");
+		int pick = UnityEngine.Random.Range(0, places.Length);
 
 		// Six power-ups are placed on six different random "powerup" places. The scene needs at
 		// least six, or a later Random.Range gets an empty array.
-		UnityEngine.Object bbn = Instantiate(bon_nitro, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_nitro";
-		bonusestospin.Add(bbn);
+		UnityEngine.Object powerup = Instantiate(bon_nitro, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_nitro";
+		bonusestospin.Add(powerup);
 		// DestroyImmediate takes the used place out of the tag search that follows, so no two
 		// power-ups share a place.
-		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
-		places2 = GameObject.FindGameObjectsWithTag("powerup");
+		UnityEngine.Object.DestroyImmediate(places[pick]);
+		places = GameObject.FindGameObjectsWithTag("powerup");
 		
-		_rand2 = UnityEngine.Random.Range(0, places2.Length);
-		bbn = Instantiate(bon_mirror, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_mirror";
-		bonusestospin.Add(bbn);
-		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
-		places2 = GameObject.FindGameObjectsWithTag("powerup");
+		pick = UnityEngine.Random.Range(0, places.Length);
+		powerup = Instantiate(bon_mirror, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_mirror";
+		bonusestospin.Add(powerup);
+		UnityEngine.Object.DestroyImmediate(places[pick]);
+		places = GameObject.FindGameObjectsWithTag("powerup");
 		
-		_rand2 = UnityEngine.Random.Range(0, places2.Length);
-		bbn = Instantiate(bon_superjump, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_superjump";
-		bonusestospin.Add(bbn);
-		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
-		places2 = GameObject.FindGameObjectsWithTag("powerup");
+		pick = UnityEngine.Random.Range(0, places.Length);
+		powerup = Instantiate(bon_superjump, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_superjump";
+		bonusestospin.Add(powerup);
+		UnityEngine.Object.DestroyImmediate(places[pick]);
+		places = GameObject.FindGameObjectsWithTag("powerup");
 		
-		_rand2 = UnityEngine.Random.Range(0, places2.Length);
-		bbn = Instantiate(bon_teleport, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_teleport";
-		bonusestospin.Add(bbn);
-		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
-		places2 = GameObject.FindGameObjectsWithTag("powerup");	
+		pick = UnityEngine.Random.Range(0, places.Length);
+		powerup = Instantiate(bon_teleport, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_teleport";
+		bonusestospin.Add(powerup);
+		UnityEngine.Object.DestroyImmediate(places[pick]);
+		places = GameObject.FindGameObjectsWithTag("powerup");	
 
-		_rand2 = UnityEngine.Random.Range(0, places2.Length);
-		bbn = Instantiate(bon_gravity, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_gravity";
-		bonusestospin.Add(bbn);
-		UnityEngine.Object.DestroyImmediate(places2[_rand2]);
-		places2 = GameObject.FindGameObjectsWithTag("powerup");		
+		pick = UnityEngine.Random.Range(0, places.Length);
+		powerup = Instantiate(bon_gravity, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_gravity";
+		bonusestospin.Add(powerup);
+		UnityEngine.Object.DestroyImmediate(places[pick]);
+		places = GameObject.FindGameObjectsWithTag("powerup");		
 				
-		_rand2 = UnityEngine.Random.Range(0, places2.Length);
+		pick = UnityEngine.Random.Range(0, places.Length);
 		// The last power-up's place is not removed one by one. The whole "_Powerups" container is
 		// destroyed after it.
-		bbn = Instantiate(bon_slider, places2[_rand2].transform.position, places2[_rand2].transform.rotation);
-		bbn.name = "bonus_slider";
-		bonusestospin.Add(bbn);
+		powerup = Instantiate(bon_slider, places[pick].transform.position, places[pick].transform.rotation);
+		powerup.name = "bonus_slider";
+		bonusestospin.Add(powerup);
 		
-		places2 = null;
+		places = null;
 		
 		GameObject _ph = GameObject.Find("_Powerups");
 		GameObject.Destroy(_ph);
