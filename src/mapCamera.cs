@@ -121,8 +121,8 @@ public class mapCamera : MonoBehaviour {
      mat.SetTexture("_MainTex", mapRT);
      mat.SetTexture("_RadarMask", alpha);
      mat.SetPass(0);
-     // Mode 7 is quads; the unit square under the ortho matrix covers this camera's whole view.
-     GL.Begin(7);
+     // The unit square under the ortho matrix covers this camera's whole view.
+     GL.Begin(GL.QUADS);
      GL.TexCoord2(0,0);
      GL.Vertex3(0,0,0.1f);
      GL.TexCoord2(1,0);
