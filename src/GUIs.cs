@@ -60,7 +60,7 @@ public class powerup_manager : MonoBehaviour
 		// Builds eight vertical slots, 65 px apart, rising from the bottom of the screen. For
 		// example, with a height of 720 and no gamepad the slots are 655, 590, 525 and so on. The
 		// gamepad offset of 40 shifts every slot up to 615, 550 and so on.
-		for (int i = 1; (i < 9); i = checked((i + 1)))
+		for (int i = 1; i < 9; i++)
 		{
 			// Each power-up takes one slot, so there are more slots than the six power-ups that
 			// can use them.
@@ -70,47 +70,47 @@ public class powerup_manager : MonoBehaviour
 
 	public void Update()
 	{
-		if ((GameManager.pausing || !GameManager.can_start))
+		if (GameManager.pausing || !GameManager.can_start)
 		{
 			return;
 		}
 		// The value is clamped to 0..100 because OnGUI uses speed / 2 as an index into speedo.
 		// That gives indices 0..50, so speedo needs 51 textures.
-		speed = checked((int) Mathf.Clamp(Mathf.Abs(GameManager.speedoRPM), 0f, 100f));
+		speed = (int) Mathf.Clamp(Mathf.Abs(GameManager.speedoRPM), 0f, 100f);
 		// Each block runs once per power-up because of its Done flag. Each takes the next free
 		// slot, so the first power-up unlocked sits lowest. When two unlock in the same frame, the
 		// order of these blocks sets the order of their slots.
-		if ((GameManager.superjumpEnabled && !pSuperspinDone))
+		if (GameManager.superjumpEnabled && !pSuperspinDone)
 		{
 			pSuperspinMover = -70;
 			pSuperspinMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
 			pSuperspinDone = true;
 		}
-		if ((GameManager.mirrorEnabled && !pMirrorDone))
+		if (GameManager.mirrorEnabled && !pMirrorDone)
 		{
 			pMirrorMover = -70;
 			pMirrorMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
 			pMirrorDone = true;
 		}
-		if ((GameManager.teleportEnabled && !pTeleportDone))
+		if (GameManager.teleportEnabled && !pTeleportDone)
 		{
 			pTeleportMover = -70;
 			pTeleportMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
 			pTeleportDone = true;
 		}
-		if ((GameManager.gravityEnabled && !pGravityDone))
+		if (GameManager.gravityEnabled && !pGravityDone)
 		{
 			pGravityMover = -70;
 			pGravityMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
 			pGravityDone = true;
 		}
-		if ((GameManager.nitroEnabled && !pNitroDone))
+		if (GameManager.nitroEnabled && !pNitroDone)
 		{
 			pNitroMover = -70;
 			pNitroMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
 			pNitroDone = true;
 		}
-		if ((GameManager.sliderEnabled && !pSliderDone))
+		if (GameManager.sliderEnabled && !pSliderDone)
 		{
 			pSliderMover = -70;
 			pSliderMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
@@ -118,45 +118,45 @@ public class powerup_manager : MonoBehaviour
 		}
 		// Each icon slides from -70 toward its slot, covering a fixed share of the remaining
 		// distance each frame (6 * deltaTime). The result is cast back to an int pixel position.
-		if ((pSuperspinMover < pSuperspinMoveto))
+		if (pSuperspinMover < pSuperspinMoveto)
 		{
-			pSuperspinMover = checked((int) Mathf.Lerp(pSuperspinMover, pSuperspinMoveto, Time.deltaTime * 6));
+			pSuperspinMover = (int) Mathf.Lerp(pSuperspinMover, pSuperspinMoveto, Time.deltaTime * 6);
 		}
-		if ((pMirrorMover < pMirrorMoveto))
+		if (pMirrorMover < pMirrorMoveto)
 		{
-			pMirrorMover = checked((int) Mathf.Lerp(pMirrorMover, pMirrorMoveto, Time.deltaTime * 6));
+			pMirrorMover = (int) Mathf.Lerp(pMirrorMover, pMirrorMoveto, Time.deltaTime * 6);
 		}
-		if ((pNitroMover < pNitroMoveto))
+		if (pNitroMover < pNitroMoveto)
 		{
-			pNitroMover = checked((int) Mathf.Lerp(pNitroMover, pNitroMoveto, Time.deltaTime * 6));
+			pNitroMover = (int) Mathf.Lerp(pNitroMover, pNitroMoveto, Time.deltaTime * 6);
 		}
-		if ((pTeleportMover < pTeleportMoveto))
+		if (pTeleportMover < pTeleportMoveto)
 		{
-			pTeleportMover = checked((int) Mathf.Lerp(pTeleportMover, pTeleportMoveto, Time.deltaTime * 6));
+			pTeleportMover = (int) Mathf.Lerp(pTeleportMover, pTeleportMoveto, Time.deltaTime * 6);
 		}
-		if ((pGravityMover < pGravityMoveto))
+		if (pGravityMover < pGravityMoveto)
 		{
-			pGravityMover = checked((int) Mathf.Lerp(pGravityMover, pGravityMoveto, Time.deltaTime * 6));
+			pGravityMover = (int) Mathf.Lerp(pGravityMover, pGravityMoveto, Time.deltaTime * 6);
 		}
-		if ((pSliderMover < pSliderMoveto))
+		if (pSliderMover < pSliderMoveto)
 		{
-			pSliderMover = checked((int) Mathf.Lerp(pSliderMover, pSliderMoveto, Time.deltaTime * 6));
+			pSliderMover = (int) Mathf.Lerp(pSliderMover, pSliderMoveto, Time.deltaTime * 6);
 		}
 		// Nitro only runs when it is unlocked and the wheels are on the ground. Holding the button
 		// drains nitroTime at 10 per second and sets the boost factor to 2.5. Below 0.2 the boost
 		// snaps back to 1 and nitroTime to 0.
-		if ((((GameManager.nitroTime > -1) && GameManager.nitroEnabled) && !GameManager.gTimer.cLogic.offGround))
+		if (((GameManager.nitroTime > -1) && GameManager.nitroEnabled) && !GameManager.gTimer.cLogic.offGround)
 		{
-			if ((Input.GetButton("nitro") || (GameManager.opt_gamepad && GamepadController.StateButton("NITRO"))))
+			if (Input.GetButton("nitro") || (GameManager.opt_gamepad && GamepadController.StateButton("NITRO")))
 			{
-				if ((GameManager.instance.can_sfx() && !nitroPlayed))
+				if (GameManager.instance.can_sfx() && !nitroPlayed)
 				{
 					// nitroPlayed keeps the pickup sound to once per press. It resets only when
 					// the button is released.
 					nitroPlayed = true;
 					audio_pickupNitro.Play();
 				}
-				if ((GameManager.nitroTime < 0.2f))
+				if (GameManager.nitroTime < 0.2f)
 				{
 					GameManager.nitro = 1f;
 					GameManager.nitroTime = 0f;
@@ -172,11 +172,11 @@ public class powerup_manager : MonoBehaviour
 				// Releasing the button refills nitroTime at 2 per second, capped at 50. A full
 				// tank of 50 therefore lasts 5 seconds of boost and takes 25 seconds to refill
 				// from empty.
-				if ((GameManager.nitroTime < 50f))
+				if (GameManager.nitroTime < 50f)
 				{
 					GameManager.nitroTime += Time.deltaTime * 2;
 				}
-				if ((GameManager.nitroTime > 50f))
+				if (GameManager.nitroTime > 50f)
 				{
 					GameManager.nitroTime = 50f;
 				}
@@ -195,30 +195,30 @@ public class powerup_manager : MonoBehaviour
 		GUI.depth = 2;
 		GUI.skin = GameManager.instance.mySkin;
 		// Speed is padded to three digits, so 7 shows as "007".
-		GUI.Label(checked(new Rect(Screen.width - 190, Screen.height - 83, 200, 30)), speed.ToString().PadLeft(3, '0'), "interface_values_big");
+		GUI.Label(new Rect(Screen.width - 190, Screen.height - 83, 200, 30), speed.ToString().PadLeft(3, '0'), "interface_values_big");
 		if (GameManager.opt_fps)
 		{
-			GUI.Label(checked(new Rect(Screen.width - 190, Screen.height - 60, 200, 30)), GameManager.fps, "interface_values_small");
+			GUI.Label(new Rect(Screen.width - 190, Screen.height - 60, 200, 30), GameManager.fps, "interface_values_small");
 		}
-		GUI.DrawTexture(checked(new Rect(Screen.width - 200, Screen.height - 200, 200, 200)), speedo[checked((int) Mathf.Round(speed / 2))]);
+		GUI.DrawTexture(new Rect(Screen.width - 200, Screen.height - 200, 200, 200), speedo[(int) Mathf.Round(speed / 2)]);
 		if (GameManager.nitroEnabled)
 		{
 			// The gauge frame is nitroTime cut to an int, from 0 to 50, so nitro needs 51
 			// textures.
-			GUI.DrawTexture(checked(new Rect(Screen.width - 200, Screen.height - 200, 200, 200)), nitro[UnityScript.Lang.UnityBuiltins.parseInt(GameManager.nitroTime)]);
+			GUI.DrawTexture(new Rect(Screen.width - 200, Screen.height - 200, 200, 200), nitro[UnityScript.Lang.UnityBuiltins.parseInt(GameManager.nitroTime)]);
 		}
 		// Modes 0 and 5 share the full top panel. The panel is drawn at 65% alpha, and alpha is
 		// restored to 1 before the labels so that the text stays opaque.
-		if (((GameManager.gameModeNum == 0) || (GameManager.gameModeNum == 5)))
+		if ((GameManager.gameModeNum == 0) || (GameManager.gameModeNum == 5))
 		{
 			Color guiColor = GUI.color;
 			guiColor.a = 0.65f;
 			GUI.color = guiColor;
-			GUI.DrawTexture(new Rect(checked(Screen.width / 2) - 320, 2, 640, 128), guiTOPon);
+			GUI.DrawTexture(new Rect(Screen.width / 2 - 320, 2, 640, 128), guiTOPon);
 			guiColor = GUI.color;
 			guiColor.a = 1f;
 			GUI.color = guiColor;
-			GUI.BeginGroup(new Rect(checked(Screen.width / 2) - 320, 2, 640, 128));
+			GUI.BeginGroup(new Rect(Screen.width / 2 - 320, 2, 640, 128));
 			GUI.Label(new Rect(202, 10, 30, 20), GameManager.bon5000.ToString(), "interface_values");
 			GUI.Label(new Rect(142, 10, 30, 20), GameManager.bon500.ToString(), "interface_values");
 			GUI.Label(new Rect(82, 10, 30, 20), GameManager.bon100.ToString(), "interface_values");
@@ -228,7 +228,7 @@ public class powerup_manager : MonoBehaviour
 			GUI.Label(new Rect(240, 16, 160, 20), String.Format("{0:00000000}", GameManager.genScore), "interface_values_big");
 			// The timer turns red only in mode 5 once it drops below 30.2 seconds. Colour is reset
 			// to white straight after, so later labels are not tinted.
-			if (((GameManager.gameTimer < 30.2f) && (GameManager.gameModeNum == 5)))
+			if ((GameManager.gameTimer < 30.2f) && (GameManager.gameModeNum == 5))
 			{
 				GUI.color = Color.red;
 			}
@@ -238,39 +238,39 @@ public class powerup_manager : MonoBehaviour
 			GUI.Label(new Rect(400, 42, 60, 20), GameManager.outofarena_num.ToString(), "interface_values");
 			GUI.EndGroup();
 		}
-		else if ((GameManager.gameModeNum == 1))
+		else if (GameManager.gameModeNum == 1)
 		{
-			GUI.DrawTexture(checked(new Rect(Screen.width - 380, Screen.height - 140, 380, 140)), guiAirSpeed);
-			GUI.Label(checked(new Rect(Screen.width - 354, Screen.height - 69, 200, 30)), GameManager.speedScore.ToString().PadLeft(6, '0'), "interface_values_big");
-			GUI.Label(checked(new Rect(Screen.width - 293, Screen.height - 105, 100, 20)), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
+			GUI.DrawTexture(new Rect(Screen.width - 380, Screen.height - 140, 380, 140), guiAirSpeed);
+			GUI.Label(new Rect(Screen.width - 354, Screen.height - 69, 200, 30), GameManager.speedScore.ToString().PadLeft(6, '0'), "interface_values_big");
+			GUI.Label(new Rect(Screen.width - 293, Screen.height - 105, 100, 20), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
 		}
-		else if ((GameManager.gameModeNum == 2))
+		else if (GameManager.gameModeNum == 2)
 		{
-			GUI.DrawTexture(checked(new Rect(Screen.width - 380, Screen.height - 140, 380, 140)), guiBonusRoundup);
-			GUI.Label(checked(new Rect(Screen.width - 345, Screen.height - 77, 200, 30)), GameManager.num_bonuses.ToString().PadLeft(2, '0'), "interface_values_biggest");
-			GUI.Label(checked(new Rect(Screen.width - 293, Screen.height - 105, 100, 20)), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
+			GUI.DrawTexture(new Rect(Screen.width - 380, Screen.height - 140, 380, 140), guiBonusRoundup);
+			GUI.Label(new Rect(Screen.width - 345, Screen.height - 77, 200, 30), GameManager.num_bonuses.ToString().PadLeft(2, '0'), "interface_values_biggest");
+			GUI.Label(new Rect(Screen.width - 293, Screen.height - 105, 100, 20), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
 		}
-		else if ((GameManager.gameModeNum == 3))
+		else if (GameManager.gameModeNum == 3)
 		{
-			GUI.DrawTexture(checked(new Rect(Screen.width - 380, Screen.height - 140, 380, 140)), guiBubbleBonus);
+			GUI.DrawTexture(new Rect(Screen.width - 380, Screen.height - 140, 380, 140), guiBubbleBonus);
 			// Values from 12 upward show as "--" instead of a number.
-			if ((GameManager.nextBubble < 12))
+			if (GameManager.nextBubble < 12)
 			{
-				GUI.Label(checked(new Rect(Screen.width - 345, Screen.height - 77, 200, 30)), GameManager.nextBubble.ToString().PadLeft(2, '0'), "interface_values_biggest");
+				GUI.Label(new Rect(Screen.width - 345, Screen.height - 77, 200, 30), GameManager.nextBubble.ToString().PadLeft(2, '0'), "interface_values_biggest");
 			}
 			else
 			{
-				GUI.Label(checked(new Rect(Screen.width - 345, Screen.height - 77, 200, 30)), "--", "interface_values_biggest");
+				GUI.Label(new Rect(Screen.width - 345, Screen.height - 77, 200, 30), "--", "interface_values_biggest");
 			}
-			GUI.Label(checked(new Rect(Screen.width - 293, Screen.height - 105, 100, 20)), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
+			GUI.Label(new Rect(Screen.width - 293, Screen.height - 105, 100, 20), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
 		}
-		else if ((GameManager.gameModeNum == 4))
+		else if (GameManager.gameModeNum == 4)
 		{
-			GUI.DrawTexture(checked(new Rect(Screen.width - 380, Screen.height - 140, 380, 140)), guiTrickMaster);
-			GUI.BeginGroup(checked(new Rect(Screen.width - 376, Screen.height - 130, 224, 100)));
+			GUI.DrawTexture(new Rect(Screen.width - 380, Screen.height - 140, 380, 140), guiTrickMaster);
+			GUI.BeginGroup(new Rect(Screen.width - 376, Screen.height - 130, 224, 100));
 			// Trick-master goals are 20 super spins, 10 hang times and 10 wheelies. Each column
 			// switches to "DONE" once its count reaches the goal.
-			if ((GameManager.superSpin < 20))
+			if (GameManager.superSpin < 20)
 			{
 				GUI.Label(new Rect(4, 15, 50, 90), GameManager.superSpin.ToString().PadLeft(2, '0'), "interface_values_big");
 				GUI.Label(new Rect(8, 40, 50, 90), "20", "interface_values");
@@ -279,7 +279,7 @@ public class powerup_manager : MonoBehaviour
 			{
 				GUI.Label(new Rect(0, 35, 60, 90), "DONE", "interface_values_small");
 			}
-			if ((GameManager.hangTime < 10))
+			if (GameManager.hangTime < 10)
 			{
 				GUI.Label(new Rect(68, 15, 50, 90), GameManager.hangTime.ToString().PadLeft(2, '0'), "interface_values_big");
 				GUI.Label(new Rect(72, 40, 50, 90), "10", "interface_values");
@@ -288,7 +288,7 @@ public class powerup_manager : MonoBehaviour
 			{
 				GUI.Label(new Rect(64, 35, 60, 90), "DONE", "interface_values_small");
 			}
-			if ((GameManager.Wheelie < 10))
+			if (GameManager.Wheelie < 10)
 			{
 				GUI.Label(new Rect(131, 15, 50, 90), GameManager.Wheelie.ToString().PadLeft(2, '0'), "interface_values_big");
 				GUI.Label(new Rect(135, 40, 50, 90), "10", "interface_values");
@@ -298,30 +298,30 @@ public class powerup_manager : MonoBehaviour
 				GUI.Label(new Rect(127, 35, 60, 90), "DONE", "interface_values_small");
 			}
 			GUI.EndGroup();
-			GUI.Label(checked(new Rect(Screen.width - 353, Screen.height - 105, 100, 20)), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
+			GUI.Label(new Rect(Screen.width - 353, Screen.height - 105, 100, 20), String.Format("{0:0.0} sec", GameManager.gameTimer), "interface_values_left");
 		}
 		// A mover still at -70 has not been given a slot, so its icon is not drawn.
-		if ((pSuperspinMover > -70))
+		if (pSuperspinMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pSuperspinMover, 72, 60), pSuperspin);
 		}
-		if ((pMirrorMover > -70))
+		if (pMirrorMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pMirrorMover, 72, 60), pMirror);
 		}
-		if ((pNitroMover > -70))
+		if (pNitroMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pNitroMover, 72, 60), pNitro);
 		}
-		if ((pTeleportMover > -70))
+		if (pTeleportMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pTeleportMover, 72, 60), pTeleport);
 		}
-		if ((pGravityMover > -70))
+		if (pGravityMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pGravityMover, 72, 60), pGravity[gravity_num]);
 		}
-		if ((pSliderMover > -70))
+		if (pSliderMover > -70)
 		{
 			GUI.DrawTexture(new Rect(0f, pSliderMover, 72, 60), pSlider);
 		}
