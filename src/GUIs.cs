@@ -45,9 +45,6 @@ public class powerup_manager : MonoBehaviour
 	private int speed = 0;
 	private int offset = 0;
 
-	public powerup_manager() {
-	}
-
 	public void Start()
 	{
 		// Counts the "hardarea" objects once at start; the top panel shows this as the total next
@@ -366,9 +363,6 @@ public class ButtonStates : MonoBehaviour
 	public Texture normal;
 	public Texture over;
 
-	public ButtonStates() {
-	}
-
 	public void OnMouseEnter()
 	{
 		guiTexture.texture = over;
@@ -539,9 +533,6 @@ public class HSQuery : MonoBehaviour
 [System.Serializable]
 public class QuitButtonTwo : MonoBehaviour
 {
-	public QuitButtonTwo() {
-	}
-
 	public void OnMouseDown()
 	{
 		Application.Quit();
@@ -654,9 +645,6 @@ public class SetupHS : MonoBehaviour
 [System.Serializable]
 public class swapCubeMap : MonoBehaviour
 {
-	public swapCubeMap() {
-	}
-
 	public void Start()
 	{
 		swap();
