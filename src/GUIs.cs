@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 [System.Serializable]
 public class powerup_manager : MonoBehaviour
@@ -80,37 +79,37 @@ public class powerup_manager : MonoBehaviour
 		if (GameManager.superjumpEnabled && !pSuperspinDone)
 		{
 			pSuperspinMover = -70;
-			pSuperspinMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pSuperspinMoveto = (int)xPositions.Shift();
 			pSuperspinDone = true;
 		}
 		if (GameManager.mirrorEnabled && !pMirrorDone)
 		{
 			pMirrorMover = -70;
-			pMirrorMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pMirrorMoveto = (int)xPositions.Shift();
 			pMirrorDone = true;
 		}
 		if (GameManager.teleportEnabled && !pTeleportDone)
 		{
 			pTeleportMover = -70;
-			pTeleportMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pTeleportMoveto = (int)xPositions.Shift();
 			pTeleportDone = true;
 		}
 		if (GameManager.gravityEnabled && !pGravityDone)
 		{
 			pGravityMover = -70;
-			pGravityMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pGravityMoveto = (int)xPositions.Shift();
 			pGravityDone = true;
 		}
 		if (GameManager.nitroEnabled && !pNitroDone)
 		{
 			pNitroMover = -70;
-			pNitroMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pNitroMoveto = (int)xPositions.Shift();
 			pNitroDone = true;
 		}
 		if (GameManager.sliderEnabled && !pSliderDone)
 		{
 			pSliderMover = -70;
-			pSliderMoveto = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(xPositions.Shift());
+			pSliderMoveto = (int)xPositions.Shift();
 			pSliderDone = true;
 		}
 		// Each icon slides from -70 toward its slot, covering a fixed share of the remaining

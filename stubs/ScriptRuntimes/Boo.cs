@@ -48,6 +48,5 @@ namespace Boo.Lang.Runtime
 
 		public static string op_Addition(string lhs, string rhs) => lhs + rhs;
 		public static string op_Addition(string lhs, char rhs) => lhs + rhs;
-		public static int UnboxInt32(object value) => Convert.ToInt32(value);
 	}
 }
