@@ -18,7 +18,7 @@ public class powerup_manager : MonoBehaviour
 	public Texture2D[] speedo;
 	private int htr_num = 0;
 	public Texture2D[] nitro;
-	private UnityScript.Lang.Array xPositions = new UnityScript.Lang.Array();
+	private UnityScript.Lang.Array yPositions = new UnityScript.Lang.Array();
 	private int pSuperspinMover = -70;
 	private int pMirrorMover = -70;
 	private int pNitroMover = -70;
@@ -60,7 +60,7 @@ public class powerup_manager : MonoBehaviour
 		{
 			// Each power-up takes one slot, so there are more slots than the six power-ups that
 			// can use them.
-			xPositions.Add(Screen.height - offset - 65 * i);
+			yPositions.Add(Screen.height - offset - 65 * i);
 		}
 	}
 
@@ -79,37 +79,37 @@ public class powerup_manager : MonoBehaviour
 		if (GameManager.superjumpEnabled && !pSuperspinDone)
 		{
 			pSuperspinMover = -70;
-			pSuperspinMoveto = (int)xPositions.Shift();
+			pSuperspinMoveto = (int)yPositions.Shift();
 			pSuperspinDone = true;
 		}
 		if (GameManager.mirrorEnabled && !pMirrorDone)
 		{
 			pMirrorMover = -70;
-			pMirrorMoveto = (int)xPositions.Shift();
+			pMirrorMoveto = (int)yPositions.Shift();
 			pMirrorDone = true;
 		}
 		if (GameManager.teleportEnabled && !pTeleportDone)
 		{
 			pTeleportMover = -70;
-			pTeleportMoveto = (int)xPositions.Shift();
+			pTeleportMoveto = (int)yPositions.Shift();
 			pTeleportDone = true;
 		}
 		if (GameManager.gravityEnabled && !pGravityDone)
 		{
 			pGravityMover = -70;
-			pGravityMoveto = (int)xPositions.Shift();
+			pGravityMoveto = (int)yPositions.Shift();
 			pGravityDone = true;
 		}
 		if (GameManager.nitroEnabled && !pNitroDone)
 		{
 			pNitroMover = -70;
-			pNitroMoveto = (int)xPositions.Shift();
+			pNitroMoveto = (int)yPositions.Shift();
 			pNitroDone = true;
 		}
 		if (GameManager.sliderEnabled && !pSliderDone)
 		{
 			pSliderMover = -70;
-			pSliderMoveto = (int)xPositions.Shift();
+			pSliderMoveto = (int)yPositions.Shift();
 			pSliderDone = true;
 		}
 		// Each icon slides from -70 toward its slot, covering a fixed share of the remaining
