@@ -265,7 +265,6 @@ public class gameTimer : MonoBehaviour
 				all1to41 = GameObject.FindGameObjectsWithTag("wp1to41");
 				it = it + 1;
 			}
-			all1to41 = null;
 		}
 
 		// The bubble waypoint container is removed in every mode, so waypoints left unused in mode
@@ -330,7 +329,6 @@ public class gameTimer : MonoBehaviour
 		// Resources/cars.
 		GameObject carPrefab = (GameObject)Resources.Load("cars/" + carNames[GameManager.car_choice]);
 		car = (GameObject)UnityEngine.Object.Instantiate(carPrefab, car_spawnpoints[rnd].transform.position, car_spawnpoints[rnd].transform.rotation);
-		carPrefab = null;
 		car.name = "Car";
 		carTransform = car.transform;
 		
@@ -827,8 +825,6 @@ public class gameTimer : MonoBehaviour
 		powerup = Instantiate(bon_slider, places[pick].transform.position, places[pick].transform.rotation);
 		powerup.name = "bonus_slider";
 		bonusestospin.Add(powerup);
-		
-		places = null;
 		
 		GameObject _ph = GameObject.Find("_Powerups");
 		GameObject.Destroy(_ph);

@@ -62,7 +62,6 @@ public class versionGUI : MonoBehaviour
                 }
             }
         }   
-        versionRequest = null;        
         
         // This runs whether or not the request succeeded.
         GameManager.scores_saved = true;
