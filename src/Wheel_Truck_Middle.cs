@@ -17,9 +17,8 @@ public class Wheel_Truck_Middle : UnityEngine.MonoBehaviour
 	{
 		graphic.localPosition = wheel_to_match.localPosition;
 		// Position is copied exactly except z, which sits 0.05 further along.
-		float z = wheel_to_match.localPosition.z + 0.05f;
 		UnityEngine.Vector3 vector = graphic.localPosition;
-		vector.z = z;
+		vector.z = wheel_to_match.localPosition.z + 0.05f;
 		graphic.localPosition = vector;
 		graphic.transform.rotation = wheel_to_match.rotation;
 		// Only a rise above the highest count seen starts a 0.4 s burst.
